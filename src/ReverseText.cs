@@ -1,0 +1,51 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs in edit mode too, so the mirroring is visible in the editor; it is applied once per enable
+/// and then skipped via isReady.
+/// </summary>
+[ExecuteInEditMode]
+public class ReverseText : MonoBehaviour
+{
+	private static Vector3 reverceVector = new Vector3(-1f, 1f, 1f);
+
+	private bool isReady;
+
+	private void Update()
+	{
+		if (isReady)
+		{
+			return;
+		}
+		if (Localization.isReverce)
+		{
+			// Flipping X on the parent mirrors the layout; each text child is flipped again below
+			// so glyphs read correctly.
+			base.GetComponent<RectTransform>().localScale = reverceVector;
+			for (int i = 0; i < base.transform.childCount; i++)
+			{
+				TMPro.TextMeshProUGUI component = base.transform.GetChild(i).GetComponent<TMPro.TextMeshProUGUI>();
+				if (component != null)
+				{
+					component.GetComponent<RectTransform>().localScale = reverceVector;
+					// Text already marked right-to-left keeps its alignment; only plain left or
+					// right alignment is swapped.
+					if (!component.isRightToLeftText)
+					{
+						if (component.alignment == TMPro.TextAlignmentOptions.Left)
+						{
+							component.alignment = TMPro.TextAlignmentOptions.Right;
+						}
+						else if (component.alignment == TMPro.TextAlignmentOptions.Right)
+						{
+							component.alignment = TMPro.TextAlignmentOptions.Left;
+						}
+					}
+				}
+			}
+		}
+		// Set even when the language is not reversed, so the check happens only on the first
+		// frame.
+		isReady = true;
+	}
+}

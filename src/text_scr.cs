@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+using SmartLocalization;
+
+public class text_scr : MonoBehaviour {
+
+    public static LanguageManager lanMan;
+
+    public string name;
+
+    /// <summary>
+    /// The first instance picks the system language when supported and caches the manager for all
+    /// others.
+    /// </summary>
+    void Start() {
+        if(lanMan == null) {
+            lanMan = LanguageManager.Instance;
+            string currentSystemLanguage = lanMan.GetSystemLanguageEnglishName();
+
+            if(lanMan.IsLanguageSupportedEnglishName(currentSystemLanguage)) {
+                lanMan.ChangeLanguage(lanMan.GetSupportedSystemLanguageCode());
+            }
+        }
+
+        GetComponent<Text>().text = lanMan.GetTextValue(name);
+    }
+}
