@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh game for each test: no objects, its own prefs file, the game's statics at their
+/// launch values, and what the stand-ins print kept for the test to read.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly StringWriter Output = new StringWriter();
+    readonly string prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".txt");
+
+    protected GameTest()
+    {
+        Engine.Reset();
+        Engine.Out = Output;
+        PlayerPrefs.FilePath = prefs;
+        GameParametrs.ISSOUND = GameParametrs.ISEFFECT = true;
+        GPSManager.ISAUTHENTICATE = false;
+        FadeController.isClose = false;
+        Localization.lanMan = null;
+    }
+
+    /// <summary>Runs host commands, one a line, as typed at the start command.</summary>
+    protected void Type(params string[] lines) { foreach (var l in lines) Host.Command(l); }
+
+    public void Dispose()
+    {
+        Engine.Out = Console.Out;
+        File.Delete(prefs);
+    }
+}
