@@ -111,8 +111,11 @@ public static class Host
         foreach (var go in Engine.HierarchyOrder().Where(g => g.activeInHierarchy))
         {
             var p = go.transform.position;
-            string text = go.GetComponent<TMP_Text>()?.text ?? go.GetComponent<Text>()?.text;
-            Engine.Out.WriteLine("  " + go.transform.Path() + " " + p + (text != null ? " \"" + text + "\"" : ""));
+            var tmp = go.GetComponent<TMP_Text>();
+            string text = tmp?.text ?? go.GetComponent<Text>()?.text;
+            string more = (text != null ? " \"" + text + "\"" : "") + (tmp?.font != null ? " font=" + tmp.font.name : "") +
+                (tmp != null && tmp.isRightToLeftText ? " rtl" : "") + (go.GetComponent<AudioSource>() is AudioSource a ? " " + a : "");
+            Engine.Out.WriteLine("  " + go.transform.Path() + " " + p + more);
         }
     }
 }

@@ -132,6 +132,13 @@ public static partial class Scenes
         var canvas = UI("Canvas", null);
         var panels = canvas.AddComponent<Animator>();
         var fade = Fade(canvas.transform, true, "menu");
+        // Every button's click also replays the click sound, whose object is enabled anew.
+        var clickSound = UI("Click", canvas.transform, false);
+        var effect = clickSound.AddComponent<AudioEffectManager>();
+        effect.source = clickSound.AddComponent<AudioSource>();
+        effect.container = clickSound.AddComponent<AudioContainer>();
+        effect.container.audio = new List<AudioClip> { (AudioClip)Resources.Load("Sounds/click", typeof(AudioClip)) };
+        Func<Action, Action> sound = click => () => { clickSound.SetActive(false); clickSound.SetActive(true); click(); };
         Vector3 left = new Vector3(-1280, 0, 0), right = new Vector3(1280, 0, 0);
 
         var settingsPanel = UI("Settings", canvas.transform);
@@ -142,22 +149,22 @@ public static partial class Scenes
         var menu = main.AddComponent<main_menu_controller>();
         menu.fade = fade;
         menu.settings = settings;
-        Btn("Play", main.transform, menu.continueGame, Localization.NameList.MainMenu_Play);
-        Btn("Settings", main.transform, menu.callSettingsMenu, Localization.NameList.MainMenu_Settings);
-        Btn("Cloud", main.transform, menu.callCloudMenu);
-        Btn("Authors", main.transform, menu.callAuthorsMenu, Localization.NameList.MainMenu_Authors);
-        Btn("Leaderboard", main.transform, menu.ShowLeaderboardUI);
-        Btn("Other", main.transform, menu.OtherGames, Localization.NameList.MainMenu_Other);
-        Btn("Exit", main.transform, menu.ExitApp, Localization.NameList.MainMenu_Exit);
+        Btn("Play", main.transform, sound(menu.continueGame), Localization.NameList.MainMenu_Play);
+        Btn("Settings", main.transform, sound(menu.callSettingsMenu), Localization.NameList.MainMenu_Settings);
+        Btn("Cloud", main.transform, sound(menu.callCloudMenu));
+        Btn("Authors", main.transform, sound(menu.callAuthorsMenu), Localization.NameList.MainMenu_Authors);
+        Btn("Leaderboard", main.transform, sound(menu.ShowLeaderboardUI));
+        Btn("Other", main.transform, sound(menu.OtherGames), Localization.NameList.MainMenu_Other);
+        Btn("Exit", main.transform, sound(menu.ExitApp), Localization.NameList.MainMenu_Exit);
 
-        var music = Btn("Music", settingsPanel.transform, settings.muteMusic, Localization.NameList.MainMenu_Settings_Music);
+        var music = Btn("Music", settingsPanel.transform, sound(settings.muteMusic), Localization.NameList.MainMenu_Settings_Music);
         settings.sound = UI("sound", music.transform).AddComponent<Image>();
         settings.sound_off = UI("sound_off", music.transform, false).AddComponent<Image>();
-        var effect = Btn("Effect", settingsPanel.transform, settings.muteEffect, Localization.NameList.MainMenu_Settings_Effect);
-        settings.effect = UI("effect", effect.transform).AddComponent<Image>();
-        settings.effect_off = UI("effect_off", effect.transform, false).AddComponent<Image>();
-        Btn("Language", settingsPanel.transform, settings.ButtonLanguage, Localization.NameList.MainMenu_Settings_Language);
-        Btn("Back", settingsPanel.transform, settings.backToMainMenu, Localization.NameList.MainMenu_Back);
+        var effects = Btn("Effect", settingsPanel.transform, sound(settings.muteEffect), Localization.NameList.MainMenu_Settings_Effect);
+        settings.effect = UI("effect", effects.transform).AddComponent<Image>();
+        settings.effect_off = UI("effect_off", effects.transform, false).AddComponent<Image>();
+        Btn("Language", settingsPanel.transform, sound(settings.ButtonLanguage), Localization.NameList.MainMenu_Settings_Language);
+        Btn("Back", settingsPanel.transform, sound(settings.backToMainMenu), Localization.NameList.MainMenu_Back);
         settings.canvas = panels;
         var languages = UI("Languages", settingsPanel.transform, false);
         settings.languagePanel = languages.AddComponent<Animator>();
@@ -167,7 +174,7 @@ public static partial class Scenes
             button.lanCode = code;
             button.fade = fade;
             var b = button.gameObject.AddComponent<Button>();
-            b.onClick.AddListener(button.Push);
+            b.onClick.AddListener(sound(button.Push));
         }
 
         var cloud = UI("Cloud", canvas.transform);
@@ -177,11 +184,18 @@ public static partial class Scenes
         authors.transform.localPosition = right;
         var about = authors.AddComponent<AboutMenuController>();
         about.canvas = panels;
-        Btn("Head", authors.transform, about.HeadButton, Localization.NameList.MainMenu_About_Head);
-        Btn("Designer", authors.transform, about.DesignerButton, Localization.NameList.MainMenu_About_Design);
-        Btn("Audio", authors.transform, about.AudioButton, Localization.NameList.MainMenu_About_Music);
-        Btn("Promo", authors.transform, about.CallPromoBB);
-        Btn("Back", authors.transform, about.backToMainMenu, Localization.NameList.MainMenu_Back);
+        // The panel's titles: a legacy UI text through text_scr and the add-on's own LocalizedText.
+        var title = UI("Title", authors.transform);
+        title.AddComponent<Text>();
+        title.AddComponent<text_scr>().name = "MainMenu_Authors";
+        var subtitle = UI("Subtitle", authors.transform);
+        subtitle.AddComponent<Text>();
+        subtitle.AddComponent<SmartLocalization.Editor.LocalizedText>().localizedKey = "MainMenu_About_Music";
+        Btn("Head", authors.transform, sound(about.HeadButton), Localization.NameList.MainMenu_About_Head);
+        Btn("Designer", authors.transform, sound(about.DesignerButton), Localization.NameList.MainMenu_About_Design);
+        Btn("Audio", authors.transform, sound(about.AudioButton), Localization.NameList.MainMenu_About_Music);
+        Btn("Promo", authors.transform, sound(about.CallPromoBB));
+        Btn("Back", authors.transform, sound(about.backToMainMenu), Localization.NameList.MainMenu_Back);
 
         foreach (var (parameter, panel) in new[] { ("ShowSettings", settingsPanel), ("ShowCloud", cloud), ("ShowAuthors", authors) })
         {

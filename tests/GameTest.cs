@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
         GPSManager.ISAUTHENTICATE = false;
         FadeController.isClose = false;
         Localization.lanMan = null;
+        SmartLocalization.LanguageManager.Instance.ChangeLanguage("en");
     }
 
     /// <summary>Runs host commands, one a line, as typed at the start command.</summary>

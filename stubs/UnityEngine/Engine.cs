@@ -122,6 +122,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b, bool enabled)
         {
+            if (Deferred == 0) b.EnabledChanged(enabled);
             if (Deferred > 0 || !(b is MonoBehaviour m)) return;
             if (enabled) Wake(m);
             else if (m.awoken) Send(m, "OnDisable");
@@ -270,12 +271,13 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Step();
         }
 
-        /// <summary>Forgets every object and static engine state (a fresh start, for tests).</summary>
+        /// <summary>Forgets every object and static engine state, and reads the prefs file anew (a fresh
+        /// start of the program, for tests).</summary>
         public static void Reset()
         {
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear();
             pendingScene = null; pendingAsync = null; SceneName = ""; FrameCount = 0;
-            Time.Reset(); Input.Reset(); Resources.Clear(); Animator.Clear(); Physics2D.Clear();
+            Time.Reset(); Input.Reset(); Resources.Clear(); Animator.Clear(); Physics2D.Clear(); PlayerPrefs.Reload();
         }
     }
 

@@ -159,6 +159,7 @@ namespace UnityEngine
                 if (gameObject != null && gameObject.activeInHierarchy) Engine.EnabledChanged(this, value);
             }
         }
+        internal virtual void EnabledChanged(bool value) { }
         public bool isActiveAndEnabled => enabledFlag && gameObject.activeInHierarchy;
     }
 
