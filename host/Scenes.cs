@@ -16,6 +16,8 @@ public static partial class Scenes
         {
             case "first_scene": return FirstScene;
             case "main_menu": return MainMenu;
+            case "choose_level_menu": return ChooseLevelMenu;
+            case "pre_load_game": return PreLoadGame;
             default: return null;
         }
     }
@@ -68,6 +70,19 @@ public static partial class Scenes
     {
         animator.AddClipEvent(parameter, true, 0f, a => panel.localPosition = shown);
         animator.AddClipEvent(parameter, false, 0.5f, a => panel.localPosition = hidden);
+    }
+
+    public static Image Img(string name, Transform parent, bool active = true) => UI(name, parent, active).AddComponent<Image>();
+
+    /// <summary>A tutorial hand hint that retires once its pref exists.</summary>
+    public static HandAdviceController Hint(AdviceName name, Transform parent)
+    {
+        var hint = UI("Hint_" + name, parent).AddComponent<HandAdviceController>();
+        hint.adviceName = name;
+        hint.nextAdvice = new List<GameObject>();
+        hint.disableObject = new List<GameObject>();
+        hint.disableObjectUndoShow = new List<GameObject>();
+        return hint;
     }
 
     public static Camera MainCamera(float size = 5f)
@@ -202,6 +217,119 @@ public static partial class Scenes
             Slide(panels, parameter, panel.transform, Vector3.zero, right);
             Slide(panels, parameter, main.transform, left, Vector3.zero);
         }
+        fade.transform.SetAsLastSibling();
+    }
+
+    public const int LevelCount = 8;
+
+    // ---- choose_level_menu: level tiles, difficulty, timed reward, rate prompt ----
+    static void ChooseLevelMenu()
+    {
+        MainCamera();
+        var canvas = UI("Canvas", null);
+        var fade = Fade(canvas.transform, true, "menu");
+        var difficult = UI("Difficult", canvas.transform).AddComponent<DifficultMenu>();
+        Label("Title", difficult.transform).gameObject.AddComponent<Localization>().name = Localization.NameList.Choose_Difficult;
+        Image Pair(string name, Action press, out Image chosen, Localization.NameList key)
+        {
+            var plain = Btn(name, difficult.transform, press, key).GetComponent<Image>();
+            chosen = Btn(name + "_ch", difficult.transform, press, key, false).GetComponent<Image>();
+            return plain;
+        }
+        difficult.easy = Pair("Easy", difficult.onEasyPress, out difficult.easy_ch, Localization.NameList.Choose_Difficult_Easy);
+        difficult.norm = Pair("Normal", difficult.onNormPress, out difficult.norm_ch, Localization.NameList.Choose_Difficult_Normal);
+        difficult.hard = Pair("Hard", difficult.onHardPress, out difficult.hard_ch, Localization.NameList.Choose_Difficult_Hard);
+        difficult.unreal = Pair("Unreal", difficult.onUnrealPress, out difficult.unreal_ch, Localization.NameList.Choose_Difficult_Unreal);
+        difficult.unreal_lock = Img("Unreal_lock", difficult.transform, false);
+        // Made after the difficulty menu, so that the difficulty is loaded before a level is chosen.
+        var choose = UI("Choose", canvas.transform).AddComponent<ChooseSceneController>();
+        choose.fade = fade;
+        choose.difficultMenu = difficult;
+
+        var levels = UI("Levels", canvas.transform);
+        var direct = UI("Direct", canvas.transform).AddComponent<choose_level_controller>();
+        choose.levels = new List<ChooseSceneLevelController>();
+        var grey = new Color(0.3f, 0.3f, 0.3f);
+        for (int id = 0; id < LevelCount; id++)
+        {
+            int level = id;
+            var tileButton = Btn("Level_" + id, levels.transform, () => choose.Choose(level));
+            tileButton.transform.localPosition = new Vector3(-420 + 120 * id, 0, 0);
+            var tile = tileButton.gameObject.AddComponent<ChooseSceneLevelController>();
+            tile.idLevel = id;
+            tile.bgImage = Img("bg", tile.transform);
+            tile.sObjImage = Img("sObj", tile.transform);
+            tile.shadowImage = Img("shadow", tile.transform);
+            tile.chooseImage = Img("choose", tile.transform, false);
+            tile.unChooseImage = Img("unChoose", tile.transform);
+            tile.levelNumText = Label("Num", tile.transform);
+            tile.levelTitleText = Label("Title", tile.transform);
+            tile.levelTitleText.gameObject.AddComponent<Localization>().name = Localization.NameList.Choose_Level_Name;
+            var score = UI("Score", tile.transform);
+            tile.levelScoreTitleText = Label("Title", score.transform);
+            tile.levelScoreTitleText.gameObject.AddComponent<Localization>().name = Localization.NameList.Choose_Level_Scores;
+            tile.levelScoreText = Label("Value", score.transform);
+            var lives = UI("Lives", tile.transform);
+            tile.liveImage = Img("Icon", lives.transform);
+            tile.liveText = Label("Value", lives.transform);
+            var medals = UI("Medals", tile.transform);
+            tile.bronzeDiffImage = Img("Bronze", medals.transform);
+            tile.silverDiffImage = Img("Silver", medals.transform);
+            tile.goldDiffImage = Img("Gold", medals.transform);
+            tile.brillDiffImage = Img("Brill", medals.transform);
+            foreach (var medal in new[] { tile.bronzeDiffImage, tile.silverDiffImage, tile.goldDiffImage, tile.brillDiffImage }) medal.color = grey;
+            tile.lockGameObject = UI("Lock", tile.transform, false);
+            tile.lockImage = tile.lockGameObject.AddComponent<Image>();
+            choose.levels.Add(tile);
+            Btn("Level_" + id, direct.transform, () => direct.chooseLevel(level));
+        }
+        Btn("Play", canvas.transform, choose.Play, Localization.NameList.MainMenu_Play);
+        Hint(AdviceName.AdviceChoosePlay, canvas.transform);
+
+        Vector3 off = new Vector3(0, -800, 0);
+        var panel = UI("RewardPanel", canvas.transform);
+        panel.transform.localPosition = off;
+        var rewardAnimator = panel.AddComponent<Animator>();
+        Slide(rewardAnimator, "show", panel.transform, Vector3.zero, off);
+        var reward = panel.AddComponent<RewardPanelController>();
+        reward.rewards = new List<int> { 100, 150, 200, 250, 300 };
+        reward.rewardText = Label("Amount", panel.transform);
+        Btn("Get", panel.transform, reward.GetReward, Localization.NameList.Choose_Reward);
+        var ico = UI("RewardIco", canvas.transform).AddComponent<RewardIcoController>();
+        ico.fillImage = Img("Fill", ico.transform);
+        ico.rewardPanel = reward;
+        Hint(AdviceName.AdviceChooseReward, ico.transform);
+
+        var rate = UI("RatePanel", canvas.transform);
+        var rateAnimator = rate.AddComponent<Animator>();
+        rateAnimator.SetBool("show", true);
+        Slide(rateAnimator, "show", rate.transform, Vector3.zero, off);
+        var ratePanel = rate.AddComponent<RatePanelController>();
+        Label("Title", rate.transform).gameObject.AddComponent<Localization>().name = Localization.NameList.RateGame;
+        Btn("Rate", rate.transform, ratePanel.Rate);
+        Btn("NoRate", rate.transform, ratePanel.NoRate);
+        fade.transform.SetAsLastSibling();
+    }
+
+    // ---- pre_load_game: a tip, maybe an ad, the progress bar, then the level ----
+    static void PreLoadGame()
+    {
+        MainCamera();
+        var canvas = UI("Canvas", null);
+        var fade = Fade(canvas.transform, false, "menu");
+        var tips = UI("Tips", canvas.transform).AddComponent<AdviceManager>();
+        tips.adviceImage = new List<GameObject>();
+        tips.adviceText = new List<GameObject>();
+        for (int i = 0; i < 3; i++)
+        {
+            tips.adviceImage.Add(Img("Tip_" + i, tips.transform, false).gameObject);
+            tips.adviceText.Add(Label("TipText_" + i, tips.transform, "tip " + (i + 1)).gameObject);
+            tips.adviceText[i].SetActive(false);
+        }
+        var load = UI("Loading", canvas.transform).AddComponent<PreLoadSceneController>();
+        load.fade = fade;
+        load.fillImage = Img("Fill", load.transform);
+        load.text = Label("Percent", load.transform);
         fade.transform.SetAsLastSibling();
     }
 }

@@ -23,7 +23,7 @@ public class RewardPanelController : MonoBehaviour
         }
         rewardText.text = "+" + rewards[idReward];
         // Raises the frame rate so the panel animation plays smoothly.
-        fps_Controller.Activate();
+        fps_Controller.Activate(1f);
         GetComponent<Animator>().SetBool("show", value: true);
         isActive = true;
     }
