@@ -60,7 +60,10 @@ public class tower_controller : MonoBehaviour
         Speed,
         All,
         Addition,
-        Level
+        Level,
+        // The damage bonus as the snow, flame and lightning towers name it.
+        Attack = Damage,
+        EnergyX2 = Damage
     }
 
     protected List<Vector2> roadOrder;

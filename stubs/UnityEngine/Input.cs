@@ -91,6 +91,18 @@ namespace UnityEngine
         }
 
         public static ILocalUser localUser { get; } = new LocalUser();
+
+        public static void ReportScore(long score, string board, Action<bool> callback)
+        {
+            Engine.Print("sign-in", "report score " + score + " to " + board);
+            callback?.Invoke(localUser.authenticated);
+        }
+
+        public static void ReportProgress(string achievement, double progress, Action<bool> callback)
+        {
+            Engine.Print("sign-in", "report " + achievement + " at " + progress + "%");
+            callback?.Invoke(localUser.authenticated);
+        }
     }
 }
 
