@@ -22,6 +22,8 @@ public static class Host
     public static void Start(string scene)
     {
         Engine.SceneBuilder = Scenes.Build;
+        Scenes.RegisterPrefabs();
+        if (Scenes.LevelId(scene) is int id) PreLoadSceneController.idLevel = id;
         var build = Scenes.Build(scene);
         // Started past the boot scene, the objects it would have kept come first.
         if (scene != "first_scene" && build != null)

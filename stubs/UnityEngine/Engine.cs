@@ -73,7 +73,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            if (!(c is MonoBehaviour b)) return;
+            if (!(c is MonoBehaviour b) || c.gameObject.isAsset) return;
             behaviours.Add(b);
             if (Deferred == 0 && c.gameObject.activeInHierarchy) Wake(b);
         }

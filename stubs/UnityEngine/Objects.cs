@@ -327,6 +327,7 @@ namespace UnityEngine
                 var n = (Component)Activator.CreateInstance(c.GetType());
                 n.Attach(go);
                 go.components.Add(n);
+                Engine.ComponentAdded(n);
                 map[c] = n;
             }
             foreach (var child in src.transform.children) CloneTree(child.gameObject, t, map);
