@@ -6,7 +6,6 @@ using Xunit;
 
 public class ChooseLevelTests : GameTest
 {
-    static bool Active(string path) => GameObject.Find(path) != null;
 
     void WonLevel(int id, int score)
     {
@@ -102,7 +101,7 @@ public class ChooseLevelTests : GameTest
     }
 
     [Fact]
-    public void The_loading_screen_rotates_tips_shows_an_ad_every_other_load_and_reaches_100_percent()
+    public void The_loading_screen_rotates_tips_shows_an_ad_every_other_load_and_loads_the_level()
     {
         PrefManager.SetPref(PrefManager.UnlockLevel, 3);
         PrefManager.SetPref(PrefManager.CurAdvice, 2);
@@ -111,9 +110,10 @@ public class ChooseLevelTests : GameTest
         for (int load = 0; load < 3; load++)
         {
             Host.Start("pre_load_game");
-            Type("wait 0.5");
+            Type("wait 0.1");
             Assert.True(Active("Canvas/Tips/TipText_" + load));
-            Assert.Equal("100%", GameObject.Find("Canvas/Loading/Percent").GetComponent<TMPro.TMP_Text>().text);
+            Type("wait 0.5");
+            Assert.Equal("0_level", Engine.SceneName);
         }
         Assert.Equal(1, Output.ToString().Split("[ads] show video").Length - 1);
     }

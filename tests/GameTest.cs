@@ -18,11 +18,17 @@ public abstract class GameTest : IDisposable
         Engine.Out = Output;
         PlayerPrefs.FilePath = prefs;
         GameParametrs.ISSOUND = GameParametrs.ISEFFECT = true;
+        GameParametrs.DIFFICULT = 1;
         GPSManager.ISAUTHENTICATE = false;
         FadeController.isClose = false;
         Localization.lanMan = null;
+        GunIcoController2_0.isSomeIcoActive = SpecialBonusButton.isSomeBonusActive = false;
+        UnityEngine.Purchasing.Billing.Paid = false;
         SmartLocalization.LanguageManager.Instance.ChangeLanguage("en");
     }
+
+    protected static string Text(string path) => GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
+    protected static bool Active(string path) => GameObject.Find(path) != null;
 
     /// <summary>Runs host commands, one a line, as typed at the start command.</summary>
     protected void Type(params string[] lines) { foreach (var l in lines) Host.Command(l); }

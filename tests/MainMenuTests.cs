@@ -7,7 +7,6 @@ using Xunit;
 public class MainMenuTests : GameTest
 {
     static Vector3 At(string path) => GameObject.Find(path).transform.localPosition;
-    static string Text(string path) => GameObject.Find(path).GetComponent<TMP_Text>().text;
 
     [Fact]
     public void Panels_open_through_the_parent_animator_and_back_or_escape_closes_them_without_exiting()

@@ -80,9 +80,23 @@ namespace UnityEngine
         public bool orthographic = true;
         public float aspect => (float)Screen.width / Screen.height;
 
-        /// <summary>The first active camera tagged MainCamera.</summary>
-        public static Camera main => Engine.HierarchyOrder().Where(g => g.activeInHierarchy && g.tag == "MainCamera")
-            .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+        static Camera cached;
+        static int cachedFrame = -1;
+
+        /// <summary>The first active camera tagged MainCamera (looked up once a frame).</summary>
+        public static Camera main
+        {
+            get
+            {
+                if (cachedFrame != Engine.FrameCount || cached == null || !cached.isActiveAndEnabled)
+                {
+                    cached = Engine.HierarchyOrder().Where(g => g.activeInHierarchy && g.tag == "MainCamera")
+                        .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled);
+                    cachedFrame = Engine.FrameCount;
+                }
+                return cached;
+            }
+        }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {

@@ -275,6 +275,11 @@ namespace UnityEngine
         /// start of the program, for tests).</summary>
         public static void Reset()
         {
+            foreach (var go in objects)
+            {
+                go.destroyed = true;
+                foreach (var c in go.components) c.destroyed = true;
+            }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear();
             pendingScene = null; pendingAsync = null; SceneName = ""; FrameCount = 0;
             Time.Reset(); Input.Reset(); Resources.Clear(); Animator.Clear(); Physics2D.Clear(); PlayerPrefs.Reload();
