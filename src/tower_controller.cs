@@ -281,7 +281,7 @@ public class tower_controller : MonoBehaviour
             {
                 if (!PrefManager.HasPref(PrefManager.AdviceGameAir_Rocket))
                 {
-                    GameObject message = GameObject.Find("Interface Camera/Canvas/Panel_up/TextMessage/PlayerMaxLevel");
+                    GameObject message = GameObject.Find("Interface Camera/Canvas/Panel_up").transform.Find("TextMessage/PlayerMaxLevel").gameObject;
                     message.transform.parent.gameObject.SetActive(false);
                     for (int i = 0; i < message.transform.parent.childCount; i++)
                     {
@@ -300,7 +300,7 @@ public class tower_controller : MonoBehaviour
                 {
                     if (!PrefManager.HasPref(PrefManager.AdviceGameAir_Sniper))
                     {
-                        GameObject message = GameObject.Find("Interface Camera/Canvas/Panel_up/TextMessage/NotMoney");
+                        GameObject message = GameObject.Find("Interface Camera/Canvas/Panel_up").transform.Find("TextMessage/NotMoney").gameObject;
                         message.transform.parent.gameObject.SetActive(false);
                         for (int i = 0; i < message.transform.parent.childCount; i++)
                         {
@@ -463,7 +463,7 @@ public class tower_controller : MonoBehaviour
                             UpdateXpLevel(idAutoUpdate);
                             if (!PrefManager.HasPref(PrefManager.AdviceGameXP))
                             {
-                                GameObject message = GameObject.Find("Interface Camera/Canvas/Panel_up/TextMessage/TowerSpeedLevel");
+                                GameObject message = GameObject.Find("Interface Camera/Canvas/Panel_up").transform.Find("TextMessage/TowerSpeedLevel").gameObject;
                                 message.transform.parent.gameObject.SetActive(false);
                                 for (int i = 0; i < message.transform.parent.childCount; i++)
                                 {
