@@ -58,6 +58,7 @@ public static class Host
                 case "press": Press(rest); break;
                 case "tap": Pointer(new Vector3(F(w[1]), F(w[2])), new Vector3(F(w[1]), F(w[2])), 0); break;
                 case "drag": Pointer(new Vector3(F(w[1]), F(w[2])), new Vector3(F(w[3]), F(w[4])), 20); break;
+                case "pinch": Pinch(new Vector3(F(w[1]), F(w[2])), F(w[3]), F(w[4])); break;
                 case "key" when w.Length > 1 && w[1] == "escape":
                     Input.Queue(new[] { new Input.Frame { keyDown = KeyCode.Escape }, new Input.Frame { keyUp = KeyCode.Escape } });
                     Engine.Run(2 * Engine.FrameStep);
@@ -101,6 +102,36 @@ public static class Host
                 touches = new[] { new Touch { position = p, deltaPosition = p - last, phase = phase } }
             });
             last = p;
+        }
+        Input.Queue(frames);
+        Engine.Run(frames.Count * Engine.FrameStep);
+    }
+
+    /// <summary>Two fingers around a point of the map, moved from one distance apart to another
+    /// (world units at the gesture's start) over 20 frames; the mouse stays at the point.</summary>
+    static void Pinch(Vector3 at, float from, float to)
+    {
+        var cam = Camera.main;
+        if (cam == null) { Engine.Out.WriteLine("no main camera"); return; }
+        Vector3 centre = cam.WorldToScreenPoint(at);
+        float pixels = cam.WorldToScreenPoint(at + new Vector3(1, 0)).x - centre.x;
+        var frames = new System.Collections.Generic.List<Input.Frame>();
+        float last = from;
+        for (int i = 0; i <= 21; i++)
+        {
+            float d = from + (to - from) * Math.Min(1f, i / 20f);
+            var phase = i == 0 ? TouchPhase.Began : i == 21 ? TouchPhase.Ended : TouchPhase.Moved;
+            Vector3 half = new Vector3(d / 2 * pixels, 0), delta = new Vector3((d - last) / 2 * pixels, 0);
+            frames.Add(new Input.Frame
+            {
+                mouse = centre,
+                touches = new[]
+                {
+                    new Touch { fingerId = 0, position = centre - half, deltaPosition = -delta, phase = phase },
+                    new Touch { fingerId = 1, position = centre + half, deltaPosition = delta, phase = phase }
+                }
+            });
+            last = d;
         }
         Input.Queue(frames);
         Engine.Run(frames.Count * Engine.FrameStep);

@@ -89,7 +89,8 @@ public static partial class Scenes
         var hud = canvas.AddComponent<Animator>();
         hud.SetBool("show", true);
         hud.SetBool("showTower", true);
-        var fade = Fade(canvas.transform, true, "battle");
+        // An idle level drops to 20 frames a second to save the battery.
+        var fade = Fade(canvas.transform, true, "battle", 1f, 20);
         var stats = UI("Stats_bg", UI("Panel_up", canvas.transform).transform);
         foreach (var counter in new[] { "Money", "Wave", "Life" }) Label("Num", UI(counter, stats.transform).transform);
         stats.transform.Find("Money/Num").gameObject.AddComponent<Animator>();

@@ -96,7 +96,7 @@ public static partial class Scenes
     }
 
     /// <summary>The scene's fade: its close clip ends by calling FadeController.Ok().</summary>
-    public static FadeController Fade(Transform parent, bool playMusic, string music, float timeAnimate = 1f)
+    public static FadeController Fade(Transform parent, bool playMusic, string music, float timeAnimate = 1f, int saveFps = -1)
     {
         var go = UI("Fade", parent);
         go.AddComponent<Image>();
@@ -104,6 +104,7 @@ public static partial class Scenes
         var fade = go.AddComponent<FadeController>();
         fade.playMusic = playMusic;
         fade.timeAnimate = timeAnimate;
+        fade.saveFps = saveFps;
         go.AddComponent<AudioContainer>().audio = new List<AudioClip> { (AudioClip)Resources.Load("Sounds/" + music, typeof(AudioClip)) };
         return fade;
     }

@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
         PlayerPrefs.FilePath = prefs;
         GameParametrs.ISSOUND = GameParametrs.ISEFFECT = true;
         GameParametrs.DIFFICULT = 1;
+        PreLoadSceneController.idLevel = 0;
         GPSManager.ISAUTHENTICATE = false;
         FadeController.isClose = false;
         Localization.lanMan = null;
