@@ -16,6 +16,7 @@ public static class Host
     {
         Start(args.Length > 0 ? args[0] : "first_scene");
         Run(Console.In);
+        Engine.Flush();
     }
 
     /// <summary>Starts the game at a scene, as Unity does at launch.</summary>
@@ -39,6 +40,7 @@ public static class Host
         {
             line = line.Trim();
             if (line.Length == 0 || line.StartsWith("#")) continue;
+            Engine.Flush();
             Engine.Out.WriteLine("> " + line);
             Command(line);
         }

@@ -18,6 +18,7 @@ public static partial class Scenes
             case "main_menu": return MainMenu;
             case "choose_level_menu": return ChooseLevelMenu;
             case "pre_load_game": return PreLoadGame;
+            case "magazine": return Magazine;
             default: return LevelId(scene) is int id && Resources.Load("level_info/level_" + id) != null ? Level : (Action)null;
         }
     }

@@ -113,6 +113,12 @@ public class Localization : MonoBehaviour {
                 fontAsset = (TMP_FontAsset)Resources.Load("Fonts/Font/" + fontName, typeof(TMP_FontAsset));
                 materialPath = "Fonts/Font/" + fontName + "/" + fontName + " ";
             }
+            // A legacy UI Text has no TextMeshPro font or material: it takes the string alone.
+            if(GetComponent<TMP_Text>() == null) {
+                GetComponent<UnityEngine.UI.Text>().text = lanMan.GetTextValue(name.ToString());
+                init = true;
+                return;
+            }
             string t_materialName = string.Empty;
 
             // The material variant is taken from the current material name without the font prefix

@@ -43,7 +43,15 @@ namespace UnityEngine.UI
         {
             readonly List<Action> listeners = new List<Action>();
             public void AddListener(Action a) => listeners.Add(a);
-            public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
+            /// <summary>Calls every handler; an exception in one is printed and the rest run, as in Unity.</summary>
+            public void Invoke()
+            {
+                foreach (var a in listeners.ToArray())
+                {
+                    try { a(); }
+                    catch (Exception e) { Engine.Print("exception", "button handler: " + e); }
+                }
+            }
         }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();

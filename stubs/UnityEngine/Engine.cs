@@ -32,7 +32,27 @@ namespace UnityEngine
         static AsyncOperation pendingAsync;
         public static int FrameCount { get; private set; }
 
-        public static void Print(string tag, string message) => Out.WriteLine("[" + tag + "] " + message);
+        static string lastLine;
+        static int repeats;
+
+        /// <summary>Prints a line; a line equal to the one before is counted instead, as a console's
+        /// collapse does, and the count is printed with the next different line.</summary>
+        public static void Print(string tag, string message)
+        {
+            string line = "[" + tag + "] " + message;
+            if (line == lastLine) { repeats++; return; }
+            Flush();
+            Out.WriteLine(line);
+            lastLine = line;
+        }
+
+        /// <summary>Prints how often the last line repeated, if it did.</summary>
+        public static void Flush()
+        {
+            if (repeats > 0) Out.WriteLine("  (repeated " + repeats + " more times)");
+            repeats = 0;
+            lastLine = null;
+        }
         internal static int NextOrder() => ++orderCounter;
         internal static void Register(GameObject go) => objects.Add(go);
 
@@ -280,6 +300,7 @@ namespace UnityEngine
                 go.destroyed = true;
                 foreach (var c in go.components) c.destroyed = true;
             }
+            repeats = 0; lastLine = null;
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear();
             pendingScene = null; pendingAsync = null; SceneName = ""; FrameCount = 0;
             Time.Reset(); Input.Reset(); Resources.Clear(); Animator.Clear(); Physics2D.Clear(); PlayerPrefs.Reload();
