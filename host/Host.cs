@@ -50,6 +50,7 @@ public static class Host
 
     public static void Command(string line)
     {
+        Engine.Flush();
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string rest = line.Substring(w[0].Length).Trim();
         try

@@ -286,7 +286,10 @@ public static partial class Scenes
             Btn("Level_" + id, direct.transform, () => direct.chooseLevel(level));
         }
         Btn("Play", canvas.transform, choose.Play, Localization.NameList.MainMenu_Play);
-        Hint(AdviceName.AdviceChoosePlay, canvas.transform);
+        // A new player is taken on once by itself: the auto-press stays until the Play hint is done.
+        var preLaunch = UI("PreLaunch", canvas.transform).AddComponent<PreLaunchController>();
+        preLaunch.chooseController = choose;
+        Hint(AdviceName.AdviceChoosePlay, canvas.transform).disableObject.Add(preLaunch.gameObject);
 
         Vector3 off = new Vector3(0, -800, 0);
         var panel = UI("RewardPanel", canvas.transform);

@@ -60,6 +60,7 @@ public class ChooseLevelTests : GameTest
     [Fact]
     public void The_reward_clock_counts_time_since_the_last_visit_and_the_panel_pays_once_per_step()
     {
+        PrefManager.SetPref(PrefManager.AdviceChoosePlay, 1);
         PrefManager.SetPref(PrefManager.NumRewards, 0);
         PrefManager.SetPref(PrefManager.TimeRewards, 3000f);
         PrefManager.SetPref(PrefManager.LastDateVisit, DateTime.Now.AddMinutes(-20).ToString());
@@ -89,6 +90,24 @@ public class ChooseLevelTests : GameTest
         Host.Start("choose_level_menu");
         Type("wait 0.2");
         Assert.False(Active("Canvas/RatePanel"));
+    }
+
+    [Fact]
+    public void A_new_player_is_taken_on_once_by_the_auto_press_and_the_play_hint_retires()
+    {
+        Host.Start("choose_level_menu");
+        Type("wait 0.2");
+        Assert.True(Active("Canvas/Hint_AdviceChoosePlay") && Active("Canvas/PreLaunch"));
+        Type("wait 0.6");
+        Assert.Equal(1, PlayerPrefs.GetInt(PrefManager.AdviceChoosePlay));
+        Assert.False(Active("Canvas/Hint_AdviceChoosePlay"));
+        Type("wait 1");
+        Assert.Contains("[scene] loaded magazine", Output.ToString());
+
+        Host.Start("choose_level_menu");
+        Type("wait 1");
+        Assert.False(Active("Canvas/PreLaunch") || Active("Canvas/Hint_AdviceChoosePlay"));
+        Assert.Equal("choose_level_menu", Engine.SceneName);
     }
 
     [Fact]
