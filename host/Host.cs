@@ -149,7 +149,7 @@ public static class Host
             var p = go.transform.position;
             var tmp = go.GetComponent<TMP_Text>();
             string text = tmp?.text ?? go.GetComponent<Text>()?.text;
-            string more = (text != null ? " \"" + text + "\"" : "") + (tmp?.font != null ? " font=" + tmp.font.name : "") +
+            string more = (text != null ? " \"" + text.Replace("\n", "\\n") + "\"" : "") + (tmp?.font != null ? " font=" + tmp.font.name : "") +
                 (tmp != null && tmp.isRightToLeftText ? " rtl" : "") + (go.GetComponent<AudioSource>() is AudioSource a ? " " + a : "") +
                 (go.GetComponent<Graphic>() is Graphic g && g.color != Color.white ? " color=" + g.color : "");
             Engine.Out.WriteLine("  " + go.transform.Path() + " " + p + more);

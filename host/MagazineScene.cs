@@ -44,8 +44,47 @@ public static partial class Scenes
 
     /// <summary>A tree page of two steps: a step node, then two nodes that open after it; with
     /// alternatives, the two are a choice of one (speed or damage).</summary>
+    /// <summary>The shared description panel: its title and text, the XP needed, and one child of
+    /// stat labels per description type (from index 2).</summary>
+    static Transform DescriptionPanel(Transform parent)
+    {
+        var panel = UI("Description", parent).AddComponent<MagazineInfoPanelController>();
+        panel.gameObject.AddComponent<LoadTowerParametrs>();
+        LegacyText("Text", panel.transform);
+        LegacyText("NeedXP", panel.transform);
+        LegacyText("Value", panel.transform.Find("NeedXP"));
+        for (int type = 0; type <= 16; type++)
+        {
+            var group = UI("Type_" + type, panel.transform, false);
+            foreach (var stat in new[] { "A", "B" }) LegacyText("Value", LegacyText(stat, group.transform).transform);
+        }
+        return panel.transform;
+    }
+
+    /// <summary>A tower description: the page summary (type 0), a level step (1) or an alternative (2).</summary>
+    static MagazineItemDescription Description(GameObject on, Transform panel, int type, int towerId, TreeElement updater, Localization.NameList key)
+    {
+        var d = on.AddComponent<MagazineItemDescription>();
+        d.typeDescription = type;
+        d.towerId = towerId;
+        d.updater = updater;
+        d.panelInfoTransform = panel;
+        d.towerParametrs = panel.GetComponent<LoadTowerParametrs>();
+        d.descriptionLocalText = LegacyText("Description", on.transform);
+        d.descriptionLocalText.gameObject.AddComponent<Localization>().name = key;
+        d.descriptionText = panel.Find("Text").GetComponent<Text>();
+        d.needXpText = panel.Find("NeedXP").GetComponent<Text>();
+        Text A(int t) => panel.Find("Type_" + t + "/A").GetComponent<Text>();
+        Text B(int t) => panel.Find("Type_" + t + "/B").GetComponent<Text>();
+        d.type_0_damageText = A(0); d.type_0_asText = B(0);
+        d.type_1_levelText = A(1); d.type_1_xpText = B(1);
+        d.type_2_damageText = A(2); d.type_2_asText = B(2);
+        if (updater != null) on.GetComponent<Button>().onClick.AddListener(d.SetPanelInfoText);
+        return d;
+    }
+
     static SubMagazineController Tree(string name, Transform pages, TypeMagazine type, int id, MagazineController shop, BuyButtonController buy,
-        tower_controller.Bonuses[] abilities, bool alternatives)
+        tower_controller.Bonuses[] abilities, bool alternatives, Transform description = null)
     {
         var page = UI(name, pages, false).AddComponent<SubMagazineController>();
         page.type = type;
@@ -75,7 +114,14 @@ public static partial class Scenes
                 to.lines.Add(Line(page.transform, null));
             }
             page.magazineElement.AddRange(new[] { first, a, b });
+            if (description != null)
+            {
+                Description(first.gameObject, description, 1, id, first, Localization.NameList.Choose_Level_Name);
+                Description(a.gameObject, description, 2, id, a, Localization.NameList.Magazine_Advice_IncSpeed);
+                Description(b.gameObject, description, 2, id, b, Localization.NameList.Magazine_Advice_IncDamage);
+            }
         }
+        if (description != null) Description(page.gameObject, description, 0, id, null, Localization.NameList.Magazine_Advice_IncAll);
         return page;
     }
 
@@ -181,8 +227,9 @@ public static partial class Scenes
         var levels = new[] { tower_controller.Bonuses.Level, tower_controller.Bonuses.Speed, tower_controller.Bonuses.Damage };
         var units = new[] { tower_controller.Bonuses.Level, tower_controller.Bonuses.Addition, tower_controller.Bonuses.Damage };
         var skills = new[] { tower_controller.Bonuses.All, tower_controller.Bonuses.Speed, tower_controller.Bonuses.Damage };
+        var description = DescriptionPanel(shopGo.transform);
         var towerPages = new List<SubMagazineController>();
-        for (int type = 0; type < TowerPages; type++) towerPages.Add(Tree("Tower_" + type, pages.transform, TypeMagazine.Tower, type, shop, buy, levels, true));
+        for (int type = 0; type < TowerPages; type++) towerPages.Add(Tree("Tower_" + type, pages.transform, TypeMagazine.Tower, type, shop, buy, levels, true, description));
         var planePage = Tree("Plane", pages.transform, TypeMagazine.Plane, 0, shop, buy, units, false);
         var rocketPage = Tree("Rocket", pages.transform, TypeMagazine.Rocket, 0, shop, buy, units, false);
         var skillPage = Tree("Skill", pages.transform, TypeMagazine.SkillBonus, 0, shop, buy, skills, true);
@@ -258,7 +305,7 @@ public static partial class Scenes
 
         var rank = UI("Rank", shopGo.transform).AddComponent<RankController>();
         rank.rankGameObject = new List<GameObject>();
-        rank.maxLevel = new List<int> { 1, 3, 6, 10, 15, 21 };
+        rank.maxLevel = new List<int> { 0, 3, 6, 10, 15, 21 };
         for (int i = 0; i < 6; i++) rank.rankGameObject.Add(UI("Rank_" + i, rank.transform, false));
         UI("FirstVisit", canvas.transform).AddComponent<MagazineFirstLoadController>();
         Hint(AdviceName.AdviceMagazineBuy, shopGo.transform);

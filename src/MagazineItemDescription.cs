@@ -170,8 +170,8 @@ public class MagazineItemDescription : MonoBehaviour
 		{
 		case 0:
 		{
-			float num = PrefManager.GetFloatPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.BonusSkillDamage);
-			float num2 = PrefManager.GetFloatPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.BonusSkillSpeed);
+			float num = PrefManager.GetIntPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
+			float num2 = PrefManager.GetIntPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
 			// Damage is base damage scaled by the combined percent bonus. For example, base 10
 			// with a tower bonus of 15 and a skill bonus of 5 gives 10 * 1.2 = 12.
 			float num3 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + num / 100f);
@@ -192,13 +192,12 @@ public class MagazineItemDescription : MonoBehaviour
 			// The result depends on this updater's position in the magazine. Cases 2, 4, 8 and 15
 			// all read index 1, and cases 2 and 15 also read index 0.
 			List<int> additionalBonus = this.updater.magazine.GetAdditionalBonus(this.updater);
-			float num5 = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (PrefManager.GetFloatPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.BonusSkillSpeed)) / 100f);
-			float num6 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (PrefManager.GetFloatPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.BonusSkillDamage)) / 100f);
-			// The preview for the next level puts additionalBonus[0] in place of the tower's saved
-			// speed bonus, but keeps the skill bonus. additionalBonus[0] is the speed bonus and
-			// [1] is the damage bonus. The list must hold at least two entries.
-			float num7 = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (float)(additionalBonus[0] + PrefManager.GetFloatPref(PrefManager.BonusSkillSpeed)) / 100f);
-			float num8 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (float)(additionalBonus[1] + PrefManager.GetFloatPref(PrefManager.BonusSkillDamage)) / 100f);
+			float num5 = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (PrefManager.GetIntPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed)) / 100f);
+			float num6 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (PrefManager.GetIntPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillDamage)) / 100f);
+			// The preview for the next level puts additionalBonus[2] in place of the tower's saved
+			// speed bonus, but keeps the skill bonus. The list holds level, damage and speed.
+			float num7 = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (float)(additionalBonus[2] + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed)) / 100f);
+			float num8 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (float)(additionalBonus[1] + PrefManager.GetIntPref(PrefManager.BonusSkillDamage)) / 100f);
 			string text = string.Empty;
 			if (num8 - num6 >= 0f)
 			{

@@ -20,4 +20,14 @@ public class LaunchTests : GameTest
         Assert.Equal("main_menu", Engine.SceneName);
         Assert.NotNull(GameObject.Find("Sound Track"));
     }
+
+    [Fact]
+    public void A_new_player_goes_from_the_title_through_the_menus_and_the_shop_into_the_first_level()
+    {
+        Host.Start("first_scene");
+        Type("wait 3", "press Canvas/Main/Play", "wait 6");
+        Assert.Equal("0_level", Engine.SceneName);
+        Assert.DoesNotContain("[exception]", Output.ToString());
+        Assert.Equal(0, PlayerPrefs.GetInt(PrefManager.PlaneBonus));
+    }
 }

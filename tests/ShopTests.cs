@@ -57,6 +57,8 @@ public class ShopTests : GameTest
         Assert.True(Active(Tower0 + "Advice/noXP") && Active(Shop + "BuyButton/Greyed"));
         Type("press " + Tower0 + "Speed_0");
         Assert.True(Active(Shop + "BuyButton/Buy"));
+        Assert.Equal(("Fire rate up", "4\n+0.4"), (GameObject.Find(Shop + "Description/Text").GetComponent<UnityEngine.UI.Text>().text,
+            GameObject.Find(Shop + "Description/Type_2/B/Value").GetComponent<UnityEngine.UI.Text>().text));
     }
 
     [Fact]
