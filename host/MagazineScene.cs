@@ -216,7 +216,12 @@ public static partial class Scenes
             Btn("Buy", item.transform, () => purchaser.BuyConsumable(pack));
             donateList.itemDonate.Add(item);
         }
-        donateList.xpItemDonate = new List<GameObject> { UI("XpPack_0", donatePage.transform, false), UI("XpPack_1", donatePage.transform, false), UI("XpPack_2", donatePage.transform, false) };
+        donateList.xpItemDonate = new List<GameObject>();
+        for (int i = 0; i < 3; i++)
+        {
+            int pack = 5 + i;
+            donateList.xpItemDonate.Add(Btn("XpPack_" + i, donatePage.transform, () => purchaser.BuyConsumable(pack), false).gameObject);
+        }
         var donateHeader = donatePage.AddComponent<SubMagazineDonate>();
         donateHeader.magazineName = header;
         donateHeader.myName = LegacyText("Name", donatePage.transform);

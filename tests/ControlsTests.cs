@@ -21,11 +21,6 @@ public class ControlsTests : GameTest
         Type("wait 0.2");
     }
 
-    static void KillAll()
-    {
-        foreach (var enemy in tank_controller.currentTanks.Concat(plane_controller.currentPlanes).Concat(ship_controller.currentShips).ToList())
-            enemy.GetComponent<enemies_controller>().SetDamage(1e6f);
-    }
 
     [Fact]
     public void Pause_resume_and_double_speed_work_once_the_tutorial_start_is_stored()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -30,6 +31,12 @@ public abstract class GameTest : IDisposable
 
     protected static string Text(string path) => GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
     protected static bool Active(string path) => GameObject.Find(path) != null;
+
+    protected static void KillAll()
+    {
+        foreach (var enemy in tank_controller.currentTanks.Concat(plane_controller.currentPlanes).Concat(ship_controller.currentShips).ToList())
+            enemy.GetComponent<enemies_controller>().SetDamage(1e6f);
+    }
 
     /// <summary>Runs host commands, one a line, as typed at the start command.</summary>
     protected void Type(params string[] lines) { foreach (var l in lines) Host.Command(l); }

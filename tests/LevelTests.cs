@@ -22,11 +22,6 @@ public class LevelTests : GameTest
         PrefManager.SetPref(PrefManager.AdviceGameTowerUpdate, 1);
     }
 
-    static void KillAll()
-    {
-        foreach (var enemy in tank_controller.currentTanks.Concat(plane_controller.currentPlanes).Concat(ship_controller.currentShips).ToList())
-            enemy.GetComponent<enemies_controller>().SetDamage(1e6f);
-    }
 
     [Fact]
     public void A_level_loads_its_counters_buttons_routes_and_pools()
@@ -78,6 +73,8 @@ public class LevelTests : GameTest
         Type("wait 2.2");
         var tank = tank_controller.currentTanks[0];
         var enemy = tank.GetComponent<enemies_controller>();
+        float lives = (float)typeof(enemies_controller).GetField("lives", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(enemy);
+        Assert.Equal(60 * level_loader.CURRENTPERCENT / 100, lives);
         Assert.Same(tank, tank_controller.currentRoadTanks[0][0]);
         Vector3 start = tank.position;
         Type("wait 1");

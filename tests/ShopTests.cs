@@ -117,8 +117,9 @@ public class ShopTests : GameTest
         Type("press " + Shop + "Tabs/Donate");
         Assert.False(Active(Shop + "Pages/Donate/NoAd"));
         Billing.Paid = true;
-        Type("press " + Shop + "Pages/Donate/Pack_1/Buy");
+        Type("press " + Shop + "Pages/Donate/Pack_1/Buy", "press " + Shop + "Pages/Donate/XpPack_0");
         Assert.Equal(("3100", 3100), (Text(Shop + "Coins"), PlayerPrefs.GetInt(PrefManager.MagazineMoney)));
+        Assert.Equal(("6", 6), (Text(Shop + "XP"), PlayerPrefs.GetInt(PrefManager.ExpirienceLevel)));
     }
 
     [Fact]
