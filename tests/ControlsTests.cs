@@ -132,6 +132,10 @@ public class ControlsTests : GameTest
         Assert.Equal(interface_controller.money, PlayerPrefs.GetInt(PrefManager.AutoSaveMoney));
         Assert.Equal(1, PlayerPrefs.GetInt(PrefManager.AutoSaveTowerNum));
         int money = interface_controller.money;
+        Type("press " + Ui + "Game_interface/Menu");
+        Assert.True(Active(Ui + "Game_menu/Load/active") && !Active(Ui + "Game_menu/Load/disabled"));
+        Type("press " + Ui + "Game_menu/Load", "wait 0.6");
+        Assert.Contains("[scene] loaded pre_load_game", Output.ToString());
 
         Engine.Reset();
         Host.Start("2_level");
