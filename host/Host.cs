@@ -101,7 +101,7 @@ public static class Host
             var phase = i == 0 ? TouchPhase.Began : i == moves + 1 ? TouchPhase.Ended : TouchPhase.Moved;
             frames.Add(new Input.Frame
             {
-                mouse = p, down = i == 0, held = i <= moves, up = i == moves + 1,
+                mouse = p, down = i == 0, up = i == moves + 1,
                 touches = new[] { new Touch { position = p, deltaPosition = p - last, phase = phase } }
             });
             last = p;

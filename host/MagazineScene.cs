@@ -285,7 +285,7 @@ public static partial class Scenes
         }
         var abilityTab = Tab("Ability", tabs.transform, buy, donatePage);
         abilityTab.magazineAbilityOffThisButton = abilityPage;
-        foreach (var tab in tabs.GetComponentsInChildren<MagazineChooseButtonController>(true))
+        foreach (var tab in tabs.transform.GetComponentsInChildren<MagazineChooseButtonController>(true))
         {
             tab.towerMagazines = allTrees;
             tab.abilityMagazine = abilityPage;

@@ -35,7 +35,6 @@ namespace UnityEngine
     {
         public bool enabled { get; set; } = true;
         internal bool visible;
-        public bool isVisible => visible;
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
         /// <summary>OnBecameVisible/OnBecameInvisible for scripts beside a renderer, against the main camera's view.</summary>
@@ -62,8 +61,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
-        public int sortingOrder;
         public override Bounds bounds
         {
             get
@@ -216,7 +213,6 @@ namespace UnityEngine
             other.Outline().Any(Overlaps) || Outline().Any(other.Overlaps) || Overlaps(other.Center) || other.Overlaps(Center);
 
         internal Vector2 Center => transform.TransformPoint(offset);
-        public bool OverlapPoint(Vector2 p) => Overlaps(p);
     }
 
     public class CircleCollider2D : Collider2D

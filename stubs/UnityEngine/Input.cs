@@ -31,7 +31,7 @@ namespace UnityEngine
         public class Frame
         {
             public Vector3? mouse;
-            public bool down, held, up;
+            public bool down, up;
             public Touch[] touches = new Touch[0];
             public KeyCode keyDown, keyUp;
         }
@@ -43,7 +43,6 @@ namespace UnityEngine
 
         /// <summary>Queues frames of input; each following frame consumes one.</summary>
         public static void Queue(IEnumerable<Frame> input) { foreach (var f in input) frames.Enqueue(f); }
-        public static bool Pending => frames.Count > 0;
 
         internal static void BeginFrame()
         {
@@ -52,11 +51,9 @@ namespace UnityEngine
             if (current.down && Camera.main != null) Physics2D.MouseDown(Camera.main.ScreenToWorldPoint(mousePosition));
         }
 
-        internal static void EndFrame() { }
         internal static void Reset() { frames.Clear(); current = new Frame(); mousePosition = Vector3.zero; }
 
         public static bool GetMouseButtonDown(int button) => button == 0 && current.down;
-        public static bool GetMouseButton(int button) => button == 0 && (current.held || current.down);
         public static bool GetMouseButtonUp(int button) => button == 0 && current.up;
         public static int touchCount => current.touches.Length;
         public static Touch GetTouch(int index) => current.touches[index];
@@ -71,7 +68,6 @@ namespace UnityEngine
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
         public void CallStatic(string methodName, params object[] args) =>
             Engine.Print("device", className + "." + methodName + "(" + string.Join(", ", args) + ")");
-        public void Call(string methodName, params object[] args) => CallStatic(methodName, args);
         public void Dispose() { }
     }
 
