@@ -11,8 +11,7 @@ public class ControlsTests : GameTest
 
     void Veteran(string level, bool ads = false, int coins = 1000)
     {
-        foreach (var key in new[] { PrefManager.AdviceGameStartGame, PrefManager.AdviceGameTowerUpdate, PrefManager.AdviceGameTowerSetup })
-            PrefManager.SetPref(key, 1);
+        TutorialDone();
         PrefManager.SetPref(PrefManager.UnlockTowerID, 8);
         PrefManager.SetPref(PrefManager.MagazineMoney, coins);
         PrefManager.SetPref(PrefManager.ExpirienceLevel, 10);

@@ -32,6 +32,13 @@ public abstract class GameTest : IDisposable
     protected static string Text(string path) => GameObject.Find(path).GetComponent<TMPro.TMP_Text>().text;
     protected static bool Active(string path) => GameObject.Find(path) != null;
 
+    /// <summary>A player past the level tutorial: the first tower built and upgraded, the waves started once.</summary>
+    protected static void TutorialDone()
+    {
+        foreach (var key in new[] { PrefManager.AdviceGameStartGame, PrefManager.AdviceGameTowerUpdate, PrefManager.AdviceGameTowerSetup })
+            PrefManager.SetPref(key, 1);
+    }
+
     protected static void KillAll()
     {
         foreach (var enemy in tank_controller.currentTanks.Concat(plane_controller.currentPlanes).Concat(ship_controller.currentShips).ToList())

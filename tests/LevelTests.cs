@@ -16,11 +16,6 @@ public class LevelTests : GameTest
             "press Tower_menu_holder/Tower_menu/Upgrade", Start);
     }
 
-    static void TutorialDone()
-    {
-        PrefManager.SetPref(PrefManager.AdviceGameStartGame, 1);
-        PrefManager.SetPref(PrefManager.AdviceGameTowerUpdate, 1);
-    }
 
 
     [Fact]

@@ -14,9 +14,7 @@ public class StrikeTests : GameTest
     /// top of the map.</summary>
     void Battle()
     {
-        PrefManager.SetPref(PrefManager.AdviceGameTowerSetup, 1);
-        PrefManager.SetPref(PrefManager.AdviceGameStartGame, 1);
-        PrefManager.SetPref(PrefManager.AdviceGameTowerUpdate, 1);
+        TutorialDone();
         Host.Start("1_level");
         Type("wait 0.2", "press Interface Camera/Canvas/Game_interface/Start", "wait 6");
     }

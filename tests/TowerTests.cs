@@ -10,9 +10,7 @@ public class TowerTests : GameTest
     /// <summary>A player past the tutorial, with every tower unlocked.</summary>
     void Veteran(string level)
     {
-        PrefManager.SetPref(PrefManager.AdviceGameStartGame, 1);
-        PrefManager.SetPref(PrefManager.AdviceGameTowerUpdate, 1);
-        PrefManager.SetPref(PrefManager.AdviceGameTowerSetup, 1);
+        TutorialDone();
         PrefManager.SetPref(PrefManager.UnlockTowerID, 8);
         PrefManager.SetPref(PrefManager.ExpirienceLevel, 20);
         Host.Start(level);
