@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The level scenes ("&lt;id&gt;_level") and the prefabs they instantiate. World units are the
+/// The level scenes ("&lt;id&gt;_level"); their prefabs are in Prefabs.cs. World units are the
 /// game's (its sizes and speeds are in pixels): the map is 1600 x 900, centred on the origin.
 /// Every level shares this map: one ground, one air and one sea route, and the blocked areas.
 /// </summary>

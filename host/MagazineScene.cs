@@ -42,8 +42,6 @@ public static partial class Scenes
         return node;
     }
 
-    /// <summary>A tree page of two steps: a step node, then two nodes that open after it; with
-    /// alternatives, the two are a choice of one (speed or damage).</summary>
     /// <summary>The shared description panel: its title and text, the XP needed, and one child of
     /// stat labels per description type (from index 2).</summary>
     static Transform DescriptionPanel(Transform parent)
@@ -83,6 +81,8 @@ public static partial class Scenes
         return d;
     }
 
+    /// <summary>A tree page of two steps: a step node, then two nodes that open after it; with
+    /// alternatives, the two are a choice of one (speed or damage).</summary>
     static SubMagazineController Tree(string name, Transform pages, TypeMagazine type, int id, MagazineController shop, BuyButtonController buy,
         tower_controller.Bonuses[] abilities, bool alternatives, Transform description = null)
     {
@@ -226,7 +226,7 @@ public static partial class Scenes
         donateHeader.magazineName = header;
         donateHeader.myName = LegacyText("Name", donatePage.transform);
         donateHeader.myName.gameObject.AddComponent<Localization>().name = Localization.NameList.SpecialOffer;
-        donateHeader.noAdButton = Btn("NoAd", donatePage.transform, () => { }).gameObject;
+        donateHeader.noAdButton = Btn("NoAd", donatePage.transform, purchaser.BuyNoAds).gameObject;
         donateHeader.unrealButton = Btn("Unreal", donatePage.transform, () => { }).gameObject;
 
         var levels = new[] { tower_controller.Bonuses.Level, tower_controller.Bonuses.Speed, tower_controller.Bonuses.Damage };

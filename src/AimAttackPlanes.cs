@@ -10,11 +10,9 @@ public class AimAttackPlanes : MonoBehaviour
     public float showTime = 1.5f;
     private float time;
 
-    protected virtual Transform Pool { get { return level_factory.aimAttackPlanes; } }
-
-    protected virtual gun_parametrs Parametrs
+    protected virtual gun_parametrs GetParametrs()
     {
-        get { return level_loader.planeParametrs[PrefManager.GetIntPref(PrefManager.PlaneBonus)]; }
+        return level_loader.planeParametrs[PrefManager.GetIntPref(PrefManager.PlaneBonus)];
     }
 
     protected virtual void Launch(gun_parametrs p, Vector2 target, Vector2 start)
@@ -22,9 +20,9 @@ public class AimAttackPlanes : MonoBehaviour
         level_factory.createAttackPlane(p.type, target, start, 0, p.v, p.radius, p.damage, p.attackTime);
     }
 
-    public void Init()
+    public virtual void Init()
     {
-        transform.parent = Pool.GetChild(0);
+        transform.parent = level_factory.aimAttackPlanes.GetChild(0);
         gameObject.SetActive(false);
     }
 
@@ -33,7 +31,7 @@ public class AimAttackPlanes : MonoBehaviour
         transform.position = new Vector3(position.x, position.y, -7);
         gameObject.SetActive(true);
         time = showTime;
-        gun_parametrs p = Parametrs;
+        gun_parametrs p = GetParametrs();
         float left = Camera.main.ScreenToWorldPoint(Vector3.zero).x - p.radius;
         for (int i = 0; i < p.num; i++)
         {

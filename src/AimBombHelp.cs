@@ -6,11 +6,15 @@ using UnityEngine;
 /// </summary>
 public class AimBombHelp : AimAttackPlanes
 {
-    protected override Transform Pool { get { return level_factory.aimBombHelp; } }
-
-    protected override gun_parametrs Parametrs
+    public override void Init()
     {
-        get { return level_loader.bombHelpParametrs[PrefManager.GetIntPref(PrefManager.RocketBonus)]; }
+        base.Init();
+        transform.parent = level_factory.aimBombHelp.GetChild(0);
+    }
+
+    protected override gun_parametrs GetParametrs()
+    {
+        return level_loader.bombHelpParametrs[PrefManager.GetIntPref(PrefManager.RocketBonus)];
     }
 
     protected override void Launch(gun_parametrs p, Vector2 target, Vector2 start)

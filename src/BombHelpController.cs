@@ -6,7 +6,11 @@ using UnityEngine;
 /// </summary>
 public class BombHelpController : AttackPlaneController
 {
-    protected override Transform Pool { get { return level_factory.bombHelp; } }
+    public override void Init(int type)
+    {
+        base.Init(type);
+        transform.parent = level_factory.bombHelp.GetChild(type);
+    }
 
     protected override void Attack(float dt)
     {

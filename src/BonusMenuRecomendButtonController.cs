@@ -10,7 +10,7 @@ public class BonusMenuRecomendButtonController : MonoBehaviour
     public GameBonusMenuController bonusMenu;
     public TextMeshProUGUI priceText, valueText;
     public Purchaser purchaser;
-    private int idConsumable = -1;
+    private int idConsumable;
 
     /// <summary>
     /// valuesDonate must be ascending; with no pack large enough nothing is offered.
@@ -18,7 +18,17 @@ public class BonusMenuRecomendButtonController : MonoBehaviour
     public void Activate(int price)
     {
         fps_Controller.Activate(1f);
-        idConsumable = bonusMenu.valuesDonate.FindIndex(value => price <= value);
+        idConsumable = -1;
+        if (price <= bonusMenu.valuesDonate[0])
+            idConsumable = 0;
+        else if (price <= bonusMenu.valuesDonate[1])
+            idConsumable = 1;
+        else if (price <= bonusMenu.valuesDonate[2])
+            idConsumable = 2;
+        else if (price <= bonusMenu.valuesDonate[3])
+            idConsumable = 3;
+        else if (price <= bonusMenu.valuesDonate[4])
+            idConsumable = 4;
         if (idConsumable != -1)
         {
             priceText.text = bonusMenu.pricesDonate[idConsumable].ToString() + "$";

@@ -11,7 +11,7 @@ public class SubMagazineAbilityBonuses : MonoBehaviour
 
     public void SetParametrs(List<int> prices)
     {
-        for (int i = 0; i < bonusButtons.Count && i < prices.Count; i++)
+        for (int i = 0; i < bonusButtons.Count; i++)
         {
             bonusButtons[i].SetPrice(prices[i]);
         }

@@ -11,10 +11,7 @@ public class Tower_0_0_gun_controller : MonoBehaviour
     {
         if (animator == null)
             animator = GetComponent<Animator>();
-        if (animator != null)
-        {
-            animator.SetBool("Fire", false);
-            animator.SetBool("Fire", true);
-        }
+        animator.SetBool("Fire", false);
+        animator.SetBool("Fire", true);
     }
 }

@@ -20,7 +20,6 @@ public abstract class enemies_controller : MonoBehaviour
     public static float minAgility = 20f;
 
     protected Transform cashTransform;
-    protected int subType;
     protected int numRoad;
     protected float lives;
     protected float speed;
@@ -30,19 +29,25 @@ public abstract class enemies_controller : MonoBehaviour
     protected int checkpoint;
     protected bool isAlive;
 
-    protected abstract Transform Pool { get; }
-    protected abstract List<List<List<Vector3>>> Routes { get; }
-    protected abstract List<Transform> Current { get; }
-    protected abstract List<List<Transform>> CurrentRoad { get; }
-    protected abstract List<List<int>> PrevRoad { get; }
-    protected abstract float RotateSpeed { get; }
-    protected abstract float PosZ { get; }
+    protected Transform pool;
+    protected List<List<List<Vector3>>> routes;
+    protected List<Transform> current;
+    protected List<List<Transform>> currentRoad;
+    protected List<List<int>> usedRoads;
+    protected float rotateSpeed;
+    protected float posZ;
+
+    /// <summary>
+    /// Points the fields above at this kind's pool, routes and live lists; level start makes the
+    /// lists anew.
+    /// </summary>
+    protected abstract void SetKind();
 
     public void init(int subType)
     {
         cashTransform = transform;
-        this.subType = subType;
-        cashTransform.parent = Pool.GetChild(subType);
+        SetKind();
+        cashTransform.parent = pool.GetChild(subType);
         for (int n = 0; n < trail.Count; n++)
             trail[n].GetComponent<TrailCreator>().Init(idTrail);
         gameObject.SetActive(false);
@@ -53,18 +58,19 @@ public abstract class enemies_controller : MonoBehaviour
     /// </summary>
     public void refresh(int numRoad, float lives, float speed, int price)
     {
+        SetKind();
         this.numRoad = numRoad;
-        way = Routes[numRoad][ChooseBranch(Routes[numRoad].Count)];
+        way = routes[numRoad][ChooseBranch(routes[numRoad].Count)];
         this.lives = lives * level_loader.CURRENTPERCENT / 100f;
         this.speed = speed;
         this.price = price;
         agility = maxAgility;
         checkpoint = 1;
         isAlive = true;
-        cashTransform.position = new Vector3(way[0].x, way[0].y, PosZ);
+        cashTransform.position = new Vector3(way[0].x, way[0].y, posZ);
         cashTransform.rotation = Quaternion.Euler(0, 0, Mathf.Atan2(way[1].y - way[0].y, way[1].x - way[0].x) * Mathf.Rad2Deg);
-        Current.Add(cashTransform);
-        CurrentRoad[numRoad].Add(cashTransform);
+        current.Add(cashTransform);
+        currentRoad[numRoad].Add(cashTransform);
         gameObject.SetActive(true);
         for (int n = 0; n < trail.Count; n++)
             trail[n].GetComponent<TrailCreator>().Refresh(speed);
@@ -76,9 +82,9 @@ public abstract class enemies_controller : MonoBehaviour
     /// </summary>
     int ChooseBranch(int count)
     {
-        while (PrevRoad.Count <= numRoad)
-            PrevRoad.Add(new List<int>());
-        List<int> used = PrevRoad[numRoad];
+        while (usedRoads.Count <= numRoad)
+            usedRoads.Add(new List<int>());
+        List<int> used = usedRoads[numRoad];
         if (used.Count >= count)
             used.Clear();
         List<int> free = new List<int>();
@@ -97,13 +103,13 @@ public abstract class enemies_controller : MonoBehaviour
         Vector3 target = way[checkpoint];
         Vector3 position = cashTransform.position;
         float ang = Mathf.Atan2(target.y - position.y, target.x - position.x) * Mathf.Rad2Deg;
-        cashTransform.rotation = Quaternion.RotateTowards(cashTransform.rotation, Quaternion.Euler(0, 0, ang), RotateSpeed * step);
+        cashTransform.rotation = Quaternion.RotateTowards(cashTransform.rotation, Quaternion.Euler(0, 0, ang), rotateSpeed * step);
         cashTransform.Translate(step, 0, 0);
         position = cashTransform.position;
-        cashTransform.position = new Vector3(position.x, position.y, PosZ);
+        cashTransform.position = new Vector3(position.x, position.y, posZ);
         // A checkpoint counts as reached within the preview's distance, or within the turning
         // radius, which the unit could otherwise circle forever.
-        float reach = Mathf.Max(level_factory.road.roads.distToNextSegment, Mathf.Rad2Deg / RotateSpeed);
+        float reach = Mathf.Max(level_factory.road.roads.distToNextSegment, Mathf.Rad2Deg / rotateSpeed);
         if (new Vector2(position.x - target.x, position.y - target.y).sqrMagnitude <= reach * reach)
         {
             checkpoint++;
@@ -164,8 +170,8 @@ public abstract class enemies_controller : MonoBehaviour
     {
         isAlive = false;
         road_controller.currentWaveEnemiesCount--;
-        Current.Remove(cashTransform);
-        CurrentRoad[numRoad].Remove(cashTransform);
+        current.Remove(cashTransform);
+        currentRoad[numRoad].Remove(cashTransform);
         gameObject.SetActive(false);
     }
 

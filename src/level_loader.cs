@@ -402,10 +402,17 @@ public class level_loader : MonoBehaviour {
                     maxNumEnemies = maxEnemies;
                 }
                 maxEnemies = 0;
-                // Every counter restarts with the next wave, so each pool is sized to its largest wave.
-                currentTanks = new List<float>(new float[currentTanks.Count]);
-                currentPlanes = new List<float>(new float[currentPlanes.Count]);
-                currentShips = new List<float>(new float[currentShips.Count]);
+                if (enemyLines[i].type == 0) {
+                    // Only the subtype of the last line is reset here. Other subtypes in the same
+                    // wave keep their counts into the next wave.
+                    currentTanks[enemyLines[i].subType] = 0;
+                }
+                if (enemyLines[i].type == 1) {
+                    currentPlanes[enemyLines[i].subType] = 0;
+                }
+                if (enemyLines[i].type == 2) {
+                    currentShips[enemyLines[i].subType] = 0;
+                }
             }
         }
     }

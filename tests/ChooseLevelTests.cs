@@ -6,7 +6,6 @@ using Xunit;
 
 public class ChooseLevelTests : GameTest
 {
-
     void WonLevel(int id, int score)
     {
         PrefManager.SetPref(PrefManager.LevelScore, id, score);
@@ -114,9 +113,9 @@ public class ChooseLevelTests : GameTest
     public void The_direct_path_loads_the_level_scene_itself()
     {
         Host.Start("choose_level_menu");
-        Type("wait 0.2", "press Canvas/Direct/Level_0", "wait 0.2");
-        Assert.Equal(0, PreLoadSceneController.idLevel);
-        Assert.Contains("0_level", Output.ToString());
+        Type("wait 0.2", "press Canvas/Direct/Level_2", "wait 0.2");
+        Assert.Equal(2, PreLoadSceneController.idLevel);
+        Assert.Equal("2_level", Engine.SceneName);
     }
 
     [Fact]

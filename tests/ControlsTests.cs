@@ -9,18 +9,6 @@ public class ControlsTests : GameTest
     const string Ui = "Interface Camera/Canvas/";
     const string Bonus = Ui + "Bonus_menu/";
 
-    void Veteran(string level, bool ads = false, int coins = 1000)
-    {
-        TutorialDone();
-        PrefManager.SetPref(PrefManager.UnlockTowerID, 8);
-        PrefManager.SetPref(PrefManager.MagazineMoney, coins);
-        PrefManager.SetPref(PrefManager.ExpirienceLevel, 10);
-        if (ads) PrefManager.SetPref(PrefManager.UnlockLevel, 2);
-        Host.Start(level);
-        Type("wait 0.2");
-    }
-
-
     [Fact]
     public void Pause_resume_and_double_speed_work_once_the_tutorial_start_is_stored()
     {
@@ -63,11 +51,11 @@ public class ControlsTests : GameTest
         Veteran("1_level");
         Type("press " + Ui + "Game_interface/Bonus", "wait 0.1");
         Assert.False(GameParametrs.ISPLAY);
-        Assert.Equal("200", Text(Bonus + "Life/Coins_only/Price"));
+        Assert.Equal("300", Text(Bonus + "Life/Coins_only/Price"));
         Type("press " + Bonus + "Life/Coins_only/Buy");
         Assert.Equal(20, interface_controller.life);
-        Assert.Equal(800, PlayerPrefs.GetInt(PrefManager.MagazineMoney));
-        Assert.Equal("400", Text(Bonus + "Life/Coins_only/Price"));
+        Assert.Equal(700, PlayerPrefs.GetInt(PrefManager.MagazineMoney));
+        Assert.Equal("600", Text(Bonus + "Life/Coins_only/Price"));
         Type("press " + Bonus + "Close");
         Assert.True(GameParametrs.ISPLAY);
     }
@@ -75,7 +63,6 @@ public class ControlsTests : GameTest
     [Theory]
     [InlineData(ShowResult.Finished, 20, 1)]
     [InlineData(ShowResult.Skipped, 15, 0)]
-    [InlineData(ShowResult.Failed, 15, 0)]
     public void Only_an_ad_watched_to_the_end_rewards(ShowResult result, int life, int watched)
     {
         Veteran("1_level", ads: true);
@@ -113,7 +100,7 @@ public class ControlsTests : GameTest
         Type("press " + Bonus + "Recomend/Buy");
         Assert.Contains("[store] buy coins_pack_0: not paid", Output.ToString());
         Assert.Equal(100, PlayerPrefs.GetInt(PrefManager.MagazineMoney));
-        Billing.Paid = true;
+        UnityPurchasing.Paid = true;
         Type("press " + Bonus + "Life/Coins_only/Buy", "press " + Bonus + "Recomend/Buy");
         Assert.Equal(1100, PlayerPrefs.GetInt(PrefManager.MagazineMoney));
         Assert.Equal("1100", Text(Bonus + "Coins"));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,7 +26,6 @@ public abstract class GameTest : IDisposable
         FadeController.isClose = false;
         Localization.lanMan = null;
         GunIcoController2_0.isSomeIcoActive = SpecialBonusButton.isSomeBonusActive = false;
-        UnityEngine.Purchasing.Billing.Paid = false;
         SmartLocalization.LanguageManager.Instance.ChangeLanguage("en");
     }
 
@@ -38,6 +38,22 @@ public abstract class GameTest : IDisposable
         foreach (var key in new[] { PrefManager.AdviceGameStartGame, PrefManager.AdviceGameTowerUpdate, PrefManager.AdviceGameTowerSetup })
             PrefManager.SetPref(key, 1);
     }
+
+    /// <summary>A player past the tutorial with every tower unlocked, in a level just started.</summary>
+    protected void Veteran(string level, bool ads = false, int coins = 1000)
+    {
+        TutorialDone();
+        PrefManager.SetPref(PrefManager.UnlockTowerID, 8);
+        PrefManager.SetPref(PrefManager.MagazineMoney, coins);
+        PrefManager.SetPref(PrefManager.ExpirienceLevel, 20);
+        if (ads) PrefManager.SetPref(PrefManager.UnlockLevel, 2);
+        Host.Start(level);
+        Type("wait 0.2");
+    }
+
+    /// <summary>An enemy's lives left, which the game keeps to itself.</summary>
+    protected static float Lives(Transform enemy) =>
+        (float)typeof(enemies_controller).GetField("lives", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(enemy.GetComponent<enemies_controller>());
 
     protected static void KillAll()
     {

@@ -28,6 +28,6 @@ public class LaunchTests : GameTest
         Type("wait 3", "press Canvas/Main/Play", "wait 6");
         Assert.Equal("0_level", Engine.SceneName);
         Assert.DoesNotContain("[exception]", Output.ToString());
-        Assert.Equal(0, PlayerPrefs.GetInt(PrefManager.PlaneBonus));
+        Assert.Equal(0, PlayerPrefs.GetInt(PrefManager.PlaneBonus, -1));
     }
 }

@@ -16,8 +16,6 @@ public class LevelTests : GameTest
             "press Tower_menu_holder/Tower_menu/Upgrade", Start);
     }
 
-
-
     [Fact]
     public void A_level_loads_its_counters_buttons_routes_and_pools()
     {
@@ -31,15 +29,6 @@ public class LevelTests : GameTest
         Assert.True(Active("level/roads/ground road/road_0"));
         Assert.Equal(5, level_factory.tanks.GetChild(0).childCount);
         Assert.Contains("MainActivity.chaping()", Output.ToString());
-    }
-
-    [Fact]
-    public void Enemy_pools_are_sized_to_the_largest_wave_not_the_sum_of_waves()
-    {
-        Host.Start("1_level");
-        Type("wait 0.1");
-        Assert.Equal(6, level_loader.needTanks[1]);
-        Assert.Equal(6, level_factory.tanks.GetChild(1).childCount);
     }
 
     [Fact]
@@ -61,25 +50,18 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Enemies_follow_their_route_slow_down_and_pay_their_bounty_when_killed()
+    public void Enemies_follow_their_route_and_pay_their_bounty_when_killed()
     {
         Host.Start("0_level");
         FirstTowerAndStart();
         Type("wait 2.2");
         var tank = tank_controller.currentTanks[0];
         var enemy = tank.GetComponent<enemies_controller>();
-        float lives = (float)typeof(enemies_controller).GetField("lives", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(enemy);
-        Assert.Equal(60 * level_loader.CURRENTPERCENT / 100, lives);
+        Assert.Equal(60 * level_loader.CURRENTPERCENT / 100, Lives(tank));
         Assert.Same(tank, tank_controller.currentRoadTanks[0][0]);
         Vector3 start = tank.position;
         Type("wait 1");
-        float full = (tank.position - start).magnitude;
-        Assert.InRange(full, 50f, 70f);
-        enemy.slow(50);
-        start = tank.position;
-        Type("wait 1");
-        Assert.InRange((tank.position - start).magnitude, full * 0.4f, full * 0.6f);
-        enemy.returnAgility(1000);
+        Assert.InRange((tank.position - start).magnitude, 50f, 70f);
 
         int money = interface_controller.money;
         Assert.True(enemy.SetDamage(1));

@@ -107,17 +107,19 @@ public class ShopTests : GameTest
     public void The_store_leaves_packs_unpaid_unless_a_payment_goes_through()
     {
         PrefManager.SetPref(PrefManager.UnlockLevel, 2);
-        PrefManager.SetPref(PrefManager.NoAD, 1);
         Open(100, 4);
         Type("press " + Tower0 + "Level_0", "press " + Shop + "BuyButton/Greyed");
         Assert.Equal("+1000", Text(Shop + "Recomend/Value"));
         Type("press " + Shop + "Recomend/Buy");
         Assert.Contains("[store] buy coins_pack_0: not paid", Output.ToString());
         Assert.Equal(100, PlayerPrefs.GetInt(PrefManager.MagazineMoney));
-        Type("press " + Shop + "Tabs/Donate");
+        Type("press " + Shop + "Tabs/Donate", "press " + Shop + "Pages/Donate/NoAd");
+        Assert.Contains("[store] buy no_ads: not paid", Output.ToString());
+        Assert.False(PlayerPrefs.HasKey(PrefManager.NoAD));
+        UnityPurchasing.Paid = true;
+        Type("press " + Shop + "Pages/Donate/NoAd", "press " + Shop + "Pages/Donate/Pack_1/Buy", "press " + Shop + "Pages/Donate/XpPack_0");
+        Type("press " + Shop + "Tabs/Tower_0", "press " + Shop + "Tabs/Donate");
         Assert.False(Active(Shop + "Pages/Donate/NoAd"));
-        Billing.Paid = true;
-        Type("press " + Shop + "Pages/Donate/Pack_1/Buy", "press " + Shop + "Pages/Donate/XpPack_0");
         Assert.Equal(("3100", 3100), (Text(Shop + "Coins"), PlayerPrefs.GetInt(PrefManager.MagazineMoney)));
         Assert.Equal(("6", 6), (Text(Shop + "XP"), PlayerPrefs.GetInt(PrefManager.ExpirienceLevel)));
     }

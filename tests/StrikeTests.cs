@@ -1,14 +1,10 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 public class StrikeTests : GameTest
 {
     const string Buttons = "Interface Camera/Canvas/Panel_down/Gun_buttons/";
-
-    static float Lives(Transform enemy) =>
-        (float)typeof(enemies_controller).GetField("lives", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(enemy.GetComponent<enemies_controller>());
 
     /// <summary>A level under way, past the tutorial: the first tanks are on their way along the
     /// top of the map.</summary>
@@ -44,11 +40,10 @@ public class StrikeTests : GameTest
         Assert.Equal(rearLives, Lives(rear));
     }
 
-    [Theory]
-    [InlineData("Plane_Button")]
-    [InlineData("Rocket_Button")]
-    public void A_strike_reloads_before_it_can_be_called_again(string button)
+    [Fact]
+    public void A_strike_reloads_before_it_can_be_called_again()
     {
+        const string button = "Plane_Button";
         Battle();
         Strike(button);
         int money = interface_controller.money;

@@ -7,16 +7,6 @@ public class TowerTests : GameTest
     const string Buttons = "press Interface Camera/Canvas/Panel_down/Gun_buttons/Tower_Button_";
     const string Menu = "Tower_menu_holder/Tower_menu/";
 
-    /// <summary>A player past the tutorial, with every tower unlocked.</summary>
-    void Veteran(string level)
-    {
-        TutorialDone();
-        PrefManager.SetPref(PrefManager.UnlockTowerID, 8);
-        PrefManager.SetPref(PrefManager.ExpirienceLevel, 20);
-        Host.Start(level);
-        Type("wait 0.2");
-    }
-
     /// <summary>Drags a tower from its button; it lands above the pointer by the icon's lift
     /// (85 units at the reference zoom of 260, here 450).</summary>
     void Place(int button, float x, float y) => Type(Buttons + button, $"drag {x} {y - 85 * 450 / 260f} {x} {y - 85 * 450 / 260f}");

@@ -401,7 +401,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-        public static void DeleteAll() { Prefs.Clear(); Save(); }
         /// <summary>Every pref as text, sorted by key (the host's `prefs` command).</summary>
         public static IEnumerable<string> Dump() =>
             Prefs.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Key + " = " + Convert.ToString(p.Value, CultureInfo.InvariantCulture));

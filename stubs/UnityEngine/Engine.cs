@@ -303,7 +303,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); toDestroy.Clear();
             pendingScene = null; pendingAsync = null; SceneName = ""; FrameCount = 0;
             Time.Reset(); Input.Reset(); Resources.Clear(); Animator.Clear(); Physics2D.Clear(); PlayerPrefs.Reload();
-            Advertisements.Advertisement.Reset(); Purchasing.Billing.Reset();
+            Advertisements.Advertisement.Reset(); Purchasing.UnityPurchasing.Reset();
         }
     }
 
