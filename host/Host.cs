@@ -14,6 +14,9 @@ public static class Host
 {
     public static void Main(string[] args)
     {
+        // The game's data is written with '.' decimals: numbers use the invariant culture, and the
+        // system's UI culture stays for the first launch's language.
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Start(args.Length > 0 ? args[0] : "first_scene");
         Run(Console.In);
         Engine.Flush();

@@ -94,8 +94,8 @@ public static partial class Scenes
         var stats = UI("Stats_bg", UI("Panel_up", canvas.transform).transform);
         foreach (var counter in new[] { "Money", "Wave", "Life" }) Label("Num", UI(counter, stats.transform).transform);
         stats.transform.Find("Money/Num").gameObject.AddComponent<Animator>();
-        // The hint messages are found by path when a tower shows one, so they start active.
-        var messages = UI("TextMessage", canvas.transform.Find("Panel_up"));
+        // The hint messages start hidden: a tower shows the one it needs.
+        var messages = UI("TextMessage", canvas.transform.Find("Panel_up"), false);
         Label("TowerSpeedLevel", messages.transform).gameObject.AddComponent<Localization>().name = Localization.NameList.Game_Advice_Exp;
         Label("PlayerMaxLevel", messages.transform).gameObject.AddComponent<Localization>().name = Localization.NameList.Game_Advice_Air;
         Label("NotMoney", messages.transform).gameObject.AddComponent<Localization>().name = Localization.NameList.Game_Advice_Air;

@@ -185,6 +185,8 @@ public static partial class Scenes
         settings.canvas = panels;
         var languages = UI("Languages", settingsPanel.transform, false);
         settings.languagePanel = languages.AddComponent<Animator>();
+        // The panel's hide clip ends by putting it away; the settings turn it on before showing it.
+        settings.languagePanel.AddClipEvent("show", false, 0.5f, a => a.gameObject.SetActive(false));
         foreach (LanguageListGameSupport code in Enum.GetValues(typeof(LanguageListGameSupport)))
         {
             var button = UI(code.ToString(), languages.transform).AddComponent<LocalizationButtonLanguageChange>();
@@ -196,6 +198,7 @@ public static partial class Scenes
 
         var cloud = UI("Cloud", canvas.transform);
         cloud.transform.localPosition = right;
+        Btn("Back", cloud.transform, sound(menu.backFromCloudMenu), Localization.NameList.MainMenu_Back);
 
         var authors = UI("Authors", canvas.transform);
         authors.transform.localPosition = right;

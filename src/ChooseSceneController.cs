@@ -3,14 +3,15 @@ using UnityEngine;
 
 /// <summary>
 /// Level-select screen. Fills the tiles, keeps the chosen level in PreLoadSceneController.idLevel
-/// and goes on to the shop on Play. It also runs the reward clock: the time since the last visit
-/// is added to TimeRewards.
+/// and goes on to the shop on Play. It also runs the reward clock: the time since the last visit,
+/// and the time on this screen, is added to TimeRewards.
 /// </summary>
 public class ChooseSceneController : MonoBehaviour {
 
 	public List<ChooseSceneLevelController> levels;
 	public DifficultMenu difficultMenu;
 	public FadeController fade;
+	private float clock;
 
 	/// <summary>
 	/// Runs before the reward icon's Start reads TimeRewards. The clock only runs once the reward
@@ -24,6 +25,21 @@ public class ChooseSceneController : MonoBehaviour {
 			PrefManager.SetPref(PrefManager.TimeRewards, PrefManager.GetFloatPref(PrefManager.TimeRewards) + (float)(now - last).TotalSeconds);
 		}
 		PrefManager.SetPref(PrefManager.LastDateVisit, now.ToString());
+	}
+
+	/// <summary>
+	/// While the screen is open the reward clock runs on, a second at a time; the visit's date
+	/// moves with it, so the next visit adds only the time away.
+	/// </summary>
+	void Update() {
+		clock += Time.unscaledDeltaTime;
+		if (clock >= 1f) {
+			if (PrefManager.HasPref(PrefManager.TimeRewards)) {
+				PrefManager.SetPref(PrefManager.TimeRewards, PrefManager.GetFloatPref(PrefManager.TimeRewards) + clock);
+				PrefManager.SetPref(PrefManager.LastDateVisit, System.DateTime.Now.ToString());
+			}
+			clock = 0;
+		}
 	}
 
 	/// <summary>

@@ -44,6 +44,12 @@ public class main_menu_controller : MonoBehaviour
         transform.parent.GetComponent<Animator>().SetBool("ShowCloud", true);
     }
 
+    public void backFromCloudMenu()
+    {
+        fps_Controller.Activate(1.667f);
+        transform.parent.GetComponent<Animator>().SetBool("ShowCloud", false);
+    }
+
     public void callAuthorsMenu()
     {
         Debug.Log("callAuthorsMenu");

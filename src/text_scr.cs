@@ -9,15 +9,15 @@ public class text_scr : MonoBehaviour {
     public string name;
 
     /// <summary>
-    /// The first instance picks the system language when supported and caches the manager for all
-    /// others.
+    /// The first instance picks the system language when supported and no language is saved, and
+    /// caches the manager for all others.
     /// </summary>
     void Start() {
         if(lanMan == null) {
             lanMan = LanguageManager.Instance;
             string currentSystemLanguage = lanMan.GetSystemLanguageEnglishName();
 
-            if(lanMan.IsLanguageSupportedEnglishName(currentSystemLanguage)) {
+            if(!PrefManager.HasPref(PrefManager.Language) && lanMan.IsLanguageSupportedEnglishName(currentSystemLanguage)) {
                 lanMan.ChangeLanguage(lanMan.GetSupportedSystemLanguageCode());
             }
         }

@@ -57,16 +57,18 @@ public class ChooseLevelTests : GameTest
     }
 
     [Fact]
-    public void The_reward_clock_counts_time_since_the_last_visit_and_the_panel_pays_once_per_step()
+    public void The_reward_clock_counts_time_since_the_last_visit_and_on_screen_and_the_panel_pays_once_per_step()
     {
         PrefManager.SetPref(PrefManager.AdviceChoosePlay, 1);
         PrefManager.SetPref(PrefManager.NumRewards, 0);
-        PrefManager.SetPref(PrefManager.TimeRewards, 3000f);
+        PrefManager.SetPref(PrefManager.TimeRewards, 2395f);
         PrefManager.SetPref(PrefManager.LastDateVisit, DateTime.Now.AddMinutes(-20).ToString());
         PrefManager.SetPref(PrefManager.MagazineMoney, 10);
         Host.Start("choose_level_menu");
         Type("wait 0.2");
-        Assert.InRange(PlayerPrefs.GetFloat(PrefManager.TimeRewards), 4199f, 4210f);
+        Assert.InRange(PlayerPrefs.GetFloat(PrefManager.TimeRewards), 3594f, 3599f);
+        Assert.False(GameObject.Find("Canvas/RewardPanel").GetComponent<RewardPanelController>().isActive);
+        Type("wait 8");
         Assert.Equal("+100", GameObject.Find("Canvas/RewardPanel/Amount").GetComponent<TMPro.TMP_Text>().text);
         Type("press Canvas/RewardPanel/Get", "press Canvas/RewardPanel/Get", "wait 2");
         Assert.Equal(110, PlayerPrefs.GetInt(PrefManager.MagazineMoney));

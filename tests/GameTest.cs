@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
         PreLoadSceneController.idLevel = 0;
         GPSManager.ISAUTHENTICATE = false;
         FadeController.isClose = false;
-        Localization.lanMan = null;
+        Localization.lanMan = text_scr.lanMan = null;
         GunIcoController2_0.isSomeIcoActive = SpecialBonusButton.isSomeBonusActive = false;
         SmartLocalization.LanguageManager.Instance.ChangeLanguage("en");
     }

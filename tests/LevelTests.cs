@@ -29,6 +29,7 @@ public class LevelTests : GameTest
         Assert.True(Active("level/roads/ground road/road_0"));
         Assert.Equal(5, level_factory.tanks.GetChild(0).childCount);
         Assert.Contains("MainActivity.chaping()", Output.ToString());
+        Assert.False(Active("Interface Camera/Canvas/Panel_up/TextMessage"));
     }
 
     [Fact]

@@ -24,6 +24,8 @@ public class MainMenuTests : GameTest
 
         Type("key escape", "press Canvas/Main/Cloud", "wait 0.1", "key escape");
         Assert.Equal(1, Output.ToString().Split("MainActivity.quit()").Length - 1);
+        Type("press Canvas/Cloud/Back", "wait 1");
+        Assert.Equal(Vector3.zero, At("Canvas/Main"));
     }
 
     [Fact]
@@ -66,7 +68,9 @@ public class MainMenuTests : GameTest
         Host.Start("main_menu");
         Type("wait 0.5", "press Canvas/Settings/Language");
         Assert.Null(GameObject.Find("Canvas/Settings/Languages"));
-        Type("press Canvas/Main/Settings", "press Canvas/Settings/Language", "press Canvas/Settings/Languages/ru", "wait 1.5");
+        Type("press Canvas/Main/Settings", "press Canvas/Settings/Language", "press Canvas/Settings/Language", "wait 0.6");
+        Assert.Null(GameObject.Find("Canvas/Settings/Languages"));
+        Type("press Canvas/Settings/Language", "press Canvas/Settings/Languages/ru", "wait 1.5");
         Assert.Equal("ru", PlayerPrefs.GetString(PrefManager.Language));
         Assert.Equal("Играть", Text("Canvas/Main/Play/Text"));
         Assert.False(GameObject.Find("Canvas/Main/Play/Text").GetComponent<TMP_Text>().isRightToLeftText);
@@ -93,6 +97,21 @@ public class MainMenuTests : GameTest
             Type("wait 0.5");
             Assert.Equal(saved, PlayerPrefs.GetString(PrefManager.Language));
             Assert.Equal(play, Text("Canvas/Main/Play/Text"));
+        }
+        finally { CultureInfo.CurrentUICulture = before; }
+    }
+
+    [Fact]
+    public void A_saved_language_outlasts_the_system_language()
+    {
+        var before = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
+        try
+        {
+            PrefManager.SetPref(PrefManager.Language, "en");
+            Host.Start("main_menu");
+            Type("wait 0.5");
+            Assert.Equal(("Play", "Authors"), (Text("Canvas/Main/Play/Text"), GameObject.Find("Canvas/Authors/Title").GetComponent<Text>().text));
         }
         finally { CultureInfo.CurrentUICulture = before; }
     }
