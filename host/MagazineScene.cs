@@ -107,11 +107,12 @@ public static partial class Scenes
                 page.magazineElement[page.magazineElement.Count - 1].next.Add(first);
                 page.magazineElement[page.magazineElement.Count - 2].next.Add(first);
             }
-            // The step's lines lead to its two nodes; each of those has the line it lights when chosen.
+            // The step's lines lead to its two nodes; an alternative lights the line to it when chosen.
             foreach (var to in new[] { a, b })
             {
-                first.lines.Add(Line(page.transform, to));
-                to.lines.Add(Line(page.transform, null));
+                var line = Line(page.transform, to);
+                first.lines.Add(line);
+                if (alternatives) to.lines.Add(line);
             }
             page.magazineElement.AddRange(new[] { first, a, b });
             if (description != null)

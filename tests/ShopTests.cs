@@ -83,7 +83,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void Plane_rocket_skill_player_and_ability_upgrades_save_their_keys()
+    public void Plane_rocket_skill_player_and_ability_upgrades_save_their_keys_and_the_next_visit_loads_them()
     {
         Open(20000, 10);
         Type("press " + Shop + "Tabs/Plane");
@@ -101,6 +101,14 @@ public class ShopTests : GameTest
         Type("press " + Shop + "Tabs/Ability");
         Buy(Shop + "Pages/Ability/Speed");
         Assert.Equal((1, coins - 400), (PlayerPrefs.GetInt(PrefManager.BonusAS), PlayerPrefs.GetInt(PrefManager.MagazineMoney)));
+        Type("press " + Shop + "Tabs/Rocket");
+        Buy(Shop + "Pages/Rocket/Level_0");
+        Buy(Shop + "Pages/Rocket/Damage_0");
+        Assert.Equal(15, PlayerPrefs.GetInt(PrefManager.RocketDamageBonus + "_0"));
+
+        Engine.Reset();
+        Open(PlayerPrefs.GetInt(PrefManager.MagazineMoney), 10);
+        Assert.DoesNotContain("[exception]", Output.ToString());
     }
 
     [Fact]
