@@ -42,24 +42,33 @@ public static partial class Scenes
         return node;
     }
 
+    /// <summary>The stat labels of each description type, in the order of its child labels A, B, C:
+    /// towers (0 to 2), plane (3 to 6), rocket (7 to 10), texts (11 to 13), skill bonuses (15, 16).</summary>
+    static readonly string[] DescriptionFields = { "0_damage 0_as", "1_level 1_xp", "2_damage 2_as",
+        "3_damage 3_radius 3_timeReaction", "4_damage", "5_damage 5_radius 5_timeReaction", "6_damage 6_num",
+        "7_damage 7_radius 7_timeReaction", "8_damage", "9_damage 9_radius 9_timeReaction", "10_damage 10_num",
+        "11_desc", "12_desc", "13_desc", "", "bs_damage bs_as", "bs_ch_damage bs_ch_as" };
+
     /// <summary>The shared description panel: its title and text, the XP needed, and one child of
     /// stat labels per description type (from index 2).</summary>
     static Transform DescriptionPanel(Transform parent)
     {
         var panel = UI("Description", parent).AddComponent<MagazineInfoPanelController>();
         panel.gameObject.AddComponent<LoadTowerParametrs>();
+        panel.gameObject.AddComponent<LoadSkillsParametrs>();
         LegacyText("Text", panel.transform);
         LegacyText("NeedXP", panel.transform);
         LegacyText("Value", panel.transform.Find("NeedXP"));
         for (int type = 0; type <= 16; type++)
         {
             var group = UI("Type_" + type, panel.transform, false);
-            foreach (var stat in new[] { "A", "B" }) LegacyText("Value", LegacyText(stat, group.transform).transform);
+            foreach (var stat in new[] { "A", "B", "C" }) LegacyText("Value", LegacyText(stat, group.transform).transform);
         }
         return panel.transform;
     }
 
-    /// <summary>A tower description: the page summary (type 0), a level step (1) or an alternative (2).</summary>
+    /// <summary>A description on a page (its summary, shown when the page opens) or on a button
+    /// (shown when pressed).</summary>
     static MagazineItemDescription Description(GameObject on, Transform panel, int type, int towerId, TreeElement updater, Localization.NameList key)
     {
         var d = on.AddComponent<MagazineItemDescription>();
@@ -68,23 +77,31 @@ public static partial class Scenes
         d.updater = updater;
         d.panelInfoTransform = panel;
         d.towerParametrs = panel.GetComponent<LoadTowerParametrs>();
+        d.skillParametrs = panel.GetComponent<LoadSkillsParametrs>();
         d.descriptionLocalText = LegacyText("Description", on.transform);
         d.descriptionLocalText.gameObject.AddComponent<Localization>().name = key;
         d.descriptionText = panel.Find("Text").GetComponent<Text>();
         d.needXpText = panel.Find("NeedXP").GetComponent<Text>();
-        Text A(int t) => panel.Find("Type_" + t + "/A").GetComponent<Text>();
-        Text B(int t) => panel.Find("Type_" + t + "/B").GetComponent<Text>();
-        d.type_0_damageText = A(0); d.type_0_asText = B(0);
-        d.type_1_levelText = A(1); d.type_1_xpText = B(1);
-        d.type_2_damageText = A(2); d.type_2_asText = B(2);
-        if (updater != null) on.GetComponent<Button>().onClick.AddListener(d.SetPanelInfoText);
+        string[] fields = DescriptionFields[type].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        for (int i = 0; i < fields.Length; i++)
+            typeof(MagazineItemDescription).GetField("type_" + fields[i] + "Text").SetValue(d, panel.Find("Type_" + type + "/" + "ABC"[i]).GetComponent<Text>());
+        if (on.GetComponent<Button>() != null) on.GetComponent<Button>().onClick.AddListener(d.SetPanelInfoText);
         return d;
     }
+
+    /// <summary>A page's description types (summary, step, first and second node) and texts.</summary>
+    static readonly int[] TowerDescriptions = { 0, 1, 2, 2 }, PlaneDescriptions = { 3, 5, 6, 4 }, RocketDescriptions = { 7, 9, 10, 8 }, SkillDescriptions = { 16, 15, 15, 15 };
+    static readonly Localization.NameList[] TowerTexts = { Localization.NameList.Magazine_Advice_IncAll, Localization.NameList.Choose_Level_Name,
+        Localization.NameList.Magazine_Advice_IncSpeed, Localization.NameList.Magazine_Advice_IncDamage };
+    static readonly Localization.NameList[] UnitTexts = { Localization.NameList.Game_Bonus, Localization.NameList.Choose_Level_Name,
+        Localization.NameList.Game_Bonus, Localization.NameList.Magazine_Advice_IncDamage };
+    static readonly Localization.NameList[] SkillTexts = { Localization.NameList.Magazine_Advice_IncAll, Localization.NameList.Magazine_Advice_IncAll,
+        Localization.NameList.Magazine_Advice_IncAllSpeed, Localization.NameList.Magazine_Advice_IncAllDamage };
 
     /// <summary>A tree page of two steps: a step node, then two nodes that open after it; with
     /// alternatives, the two are a choice of one (speed or damage).</summary>
     static SubMagazineController Tree(string name, Transform pages, TypeMagazine type, int id, MagazineController shop, BuyButtonController buy,
-        tower_controller.Bonuses[] abilities, bool alternatives, Transform description = null)
+        tower_controller.Bonuses[] abilities, bool alternatives, Transform description, int[] types, Localization.NameList[] texts)
     {
         var page = UI(name, pages, false).AddComponent<SubMagazineController>();
         page.type = type;
@@ -115,14 +132,11 @@ public static partial class Scenes
                 if (alternatives) to.lines.Add(line);
             }
             page.magazineElement.AddRange(new[] { first, a, b });
-            if (description != null)
-            {
-                Description(first.gameObject, description, 1, id, first, Localization.NameList.Choose_Level_Name);
-                Description(a.gameObject, description, 2, id, a, Localization.NameList.Magazine_Advice_IncSpeed);
-                Description(b.gameObject, description, 2, id, b, Localization.NameList.Magazine_Advice_IncDamage);
-            }
+            Description(first.gameObject, description, types[1], id, first, texts[1]);
+            Description(a.gameObject, description, types[2], id, a, texts[2]);
+            Description(b.gameObject, description, types[3], id, b, texts[3]);
         }
-        if (description != null) Description(page.gameObject, description, 0, id, null, Localization.NameList.Magazine_Advice_IncAll);
+        Description(page.gameObject, description, types[0], id, null, texts[0]);
         return page;
     }
 
@@ -235,10 +249,11 @@ public static partial class Scenes
         var skills = new[] { tower_controller.Bonuses.All, tower_controller.Bonuses.Speed, tower_controller.Bonuses.Damage };
         var description = DescriptionPanel(shopGo.transform);
         var towerPages = new List<SubMagazineController>();
-        for (int type = 0; type < TowerPages; type++) towerPages.Add(Tree("Tower_" + type, pages.transform, TypeMagazine.Tower, type, shop, buy, levels, true, description));
-        var planePage = Tree("Plane", pages.transform, TypeMagazine.Plane, 0, shop, buy, units, false);
-        var rocketPage = Tree("Rocket", pages.transform, TypeMagazine.Rocket, 0, shop, buy, units, false);
-        var skillPage = Tree("Skill", pages.transform, TypeMagazine.SkillBonus, 0, shop, buy, skills, true);
+        for (int type = 0; type < TowerPages; type++)
+            towerPages.Add(Tree("Tower_" + type, pages.transform, TypeMagazine.Tower, type, shop, buy, levels, true, description, TowerDescriptions, TowerTexts));
+        var planePage = Tree("Plane", pages.transform, TypeMagazine.Plane, 0, shop, buy, units, false, description, PlaneDescriptions, UnitTexts);
+        var rocketPage = Tree("Rocket", pages.transform, TypeMagazine.Rocket, 0, shop, buy, units, false, description, RocketDescriptions, UnitTexts);
+        var skillPage = Tree("Skill", pages.transform, TypeMagazine.SkillBonus, 0, shop, buy, skills, true, description, SkillDescriptions, SkillTexts);
         var allTrees = new List<SubMagazineController>(towerPages) { planePage, rocketPage, skillPage };
 
         var abilityPage = UI("Ability", pages.transform, false).AddComponent<SubMagazineAbilityBonuses>();
@@ -251,6 +266,8 @@ public static partial class Scenes
             b.priceText = Label("Price", b.transform);
             b.countText = Label("Count", b.transform);
             b.gameObject.AddComponent<Button>().onClick.AddListener(b.Call);
+            Description(b.gameObject, description, 12, 0, null, kind == tower_controller.Bonuses.Damage
+                ? Localization.NameList.Game_DD_Activate : Localization.NameList.Game_DA_Activate).ability = b;
             abilityPage.bonusButtons.Add(b);
         }
 
@@ -290,6 +307,10 @@ public static partial class Scenes
         {
             tab.towerMagazines = allTrees;
             tab.abilityMagazine = abilityPage;
+            // A locked tab tells the experience its page needs.
+            if (tab.magazineOffThisButton == null) continue;
+            tab.deactiveGameObject.AddComponent<Button>();
+            Description(tab.deactiveGameObject, description, 13, 0, null, Localization.NameList.Magazine_Advice_NotEnoughtExp).magazineTower = tab.magazineOffThisButton;
         }
         var chooser = tabs.AddComponent<ChooseSubMagazine>();
         chooser.subMagazines = pages.transform;

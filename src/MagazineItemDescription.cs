@@ -190,7 +190,7 @@ public class MagazineItemDescription : MonoBehaviour
 		case 2:
 		{
 			// The result depends on this updater's position in the magazine. Cases 2, 4, 8 and 15
-			// all read index 1, and cases 2 and 15 also read index 0.
+			// all read index 1, and cases 2 and 15 also read index 2.
 			List<int> additionalBonus = this.updater.magazine.GetAdditionalBonus(this.updater);
 			float num5 = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (PrefManager.GetIntPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed)) / 100f);
 			float num6 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (PrefManager.GetIntPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillDamage)) / 100f);
@@ -227,7 +227,7 @@ public class MagazineItemDescription : MonoBehaviour
 		}
 		case 3:
 		{
-			float num11 = PrefManager.GetFloatPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1);
+			float num11 = PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1);
 			int id;
 			// This finds the highest saved plane level, counting up from 1 while the next key
 			// exists. For example, if keys 1 and 2 exist but 3 does not, id is 2. If key 1 is
@@ -274,10 +274,10 @@ public class MagazineItemDescription : MonoBehaviour
 			{
 				num16 = this.skillParametrs.planeParametrs[id].num;
 			}
-			float num17 = (float)num16 * this.skillParametrs.planeParametrs[id].damage * (1f + (PrefManager.GetFloatPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num17 = (float)num16 * this.skillParametrs.planeParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			// Only the damage percent changes in this preview. The unit count and the level stay
 			// as they are now.
-			float num18 = (float)num16 * this.skillParametrs.planeParametrs[id].damage * (1f + (float)(additionalBonus2[1] + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num18 = (float)num16 * this.skillParametrs.planeParametrs[id].damage * (1f + (float)(additionalBonus2[1] + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			string text3 = string.Empty;
 			if (num18 - num17 >= 0f)
 			{
@@ -319,8 +319,8 @@ public class MagazineItemDescription : MonoBehaviour
 			{
 				num21 = this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].num;
 			}
-			float num22 = (float)num20 * this.skillParametrs.planeParametrs[id].damage * (1f + (PrefManager.GetFloatPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
-			float num23 = (float)num21 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetFloatPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num22 = (float)num20 * this.skillParametrs.planeParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num23 = (float)num21 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			string text4 = string.Empty;
 			if (num23 - num22 >= 0f)
 			{
@@ -387,18 +387,18 @@ public class MagazineItemDescription : MonoBehaviour
 				num31 = this.skillParametrs.planeParametrs[idBonus].num;
 			}
 			this.type_6_numText.transform.GetChild(0).GetComponent<Text>().text = num31 + "\n" + text7;
-			float num32 = (float)num31 * this.skillParametrs.planeParametrs[idBonus].damage * (1f + (PrefManager.GetFloatPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num32 = (float)num31 * this.skillParametrs.planeParametrs[idBonus].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			float num33 = 0f;
 			if (!this.updater.GetInfoBuy())
 			{
 				// The damage preview uses the count plus one, matching the "+1" shown above.
 				float num34 = num31 + 1;
-				num33 = num34 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetFloatPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+				num33 = num34 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			}
 			else
 			{
 				float num35 = num31;
-				num33 = num35 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetFloatPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+				num33 = num35 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			}
 			string text8 = string.Empty;
 			if (num33 - num32 >= 0f)
@@ -415,7 +415,7 @@ public class MagazineItemDescription : MonoBehaviour
 		}
 		case 7:
 		{
-			float num37 = PrefManager.GetFloatPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1);
+			float num37 = PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1);
 			int id;
 			for (id = 0; PrefManager.HasPref(PrefManager.RocketBonus, 0, id + 1); id++)
 			{
@@ -450,8 +450,8 @@ public class MagazineItemDescription : MonoBehaviour
 			{
 				num42 = this.skillParametrs.rocketParametrs[id].num;
 			}
-			float num43 = (float)num42 * this.skillParametrs.rocketParametrs[id].damage * (1f + (PrefManager.GetFloatPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
-			float num44 = (float)num42 * this.skillParametrs.rocketParametrs[id].damage * (1f + (float)(additionalBonus3[1] + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num43 = (float)num42 * this.skillParametrs.rocketParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num44 = (float)num42 * this.skillParametrs.rocketParametrs[id].damage * (1f + (float)(additionalBonus3[1] + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			string text9 = string.Empty;
 			if (num44 - num43 >= 0f)
 			{
@@ -491,8 +491,8 @@ public class MagazineItemDescription : MonoBehaviour
 			{
 				num47 = this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].num;
 			}
-			float num48 = (float)num46 * this.skillParametrs.rocketParametrs[id].damage * (1f + (PrefManager.GetFloatPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
-			float num49 = (float)num47 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetFloatPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num48 = (float)num46 * this.skillParametrs.rocketParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num49 = (float)num47 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			string text10 = string.Empty;
 			if (num49 - num48 >= 0f)
 			{
@@ -555,17 +555,17 @@ public class MagazineItemDescription : MonoBehaviour
 				num57 = this.skillParametrs.rocketParametrs[idBonus2].num;
 			}
 			this.type_10_numText.transform.GetChild(0).GetComponent<Text>().text = num57 + "\n" + text13;
-			float num58 = (float)num57 * this.skillParametrs.rocketParametrs[idBonus2].damage * (1f + (PrefManager.GetFloatPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float num58 = (float)num57 * this.skillParametrs.rocketParametrs[idBonus2].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			float num59 = 0f;
 			if (!this.updater.GetInfoBuy())
 			{
 				float num60 = num57 + 1;
-				num59 = num60 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetFloatPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+				num59 = num60 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			}
 			else
 			{
 				float num61 = num57;
-				num59 = num61 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetFloatPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetFloatPref(PrefManager.PlayerBonus, 1)) / 100f);
+				num59 = num61 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			}
 			string text14 = string.Empty;
 			if (num59 - num58 >= 0f)
@@ -602,9 +602,9 @@ public class MagazineItemDescription : MonoBehaviour
 		case 15:
 		{
 			List<int> additionalBonus4 = this.updater.magazine.GetAdditionalBonus(this.updater);
-			float floatPref2 = PrefManager.GetFloatPref(PrefManager.BonusSkillSpeed);
-			float floatPref3 = PrefManager.GetFloatPref(PrefManager.BonusSkillDamage);
-			float num63 = additionalBonus4[0];
+			float floatPref2 = PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
+			float floatPref3 = PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
+			float num63 = additionalBonus4[2];
 			float num64 = additionalBonus4[1];
 			string text15 = string.Empty;
 			// Both values are percent points, so the change is a simple subtraction. For example,
@@ -634,8 +634,8 @@ public class MagazineItemDescription : MonoBehaviour
 		}
 		case 16:
 		{
-			float floatPref = PrefManager.GetFloatPref(PrefManager.BonusSkillDamage);
-			float floatPref4 = PrefManager.GetFloatPref(PrefManager.BonusSkillSpeed);
+			float floatPref = PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
+			float floatPref4 = PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
 			// The skill bonuses are shown as raw saved values, with no base value and no percent
 			// sign.
 			this.type_bs_ch_damageText.transform.GetChild(0).GetComponent<Text>().text = floatPref.ToString();

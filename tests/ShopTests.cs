@@ -112,6 +112,20 @@ public class ShopTests : GameTest
     }
 
     [Fact]
+    public void Plane_and_skill_descriptions_show_the_stats_with_the_bought_bonuses()
+    {
+        string Stat(string path) => GameObject.Find(Shop + "Description/" + path + "/Value").GetComponent<UnityEngine.UI.Text>().text;
+        Open(20000, 10);
+        Type("press " + Shop + "Tabs/Plane");
+        Buy(Shop + "Pages/Plane/Level_0");
+        Buy(Shop + "Pages/Plane/Damage_0");
+        Type("press " + Shop + "Tabs/Tower_0", "press " + Shop + "Tabs/Plane");
+        Assert.Equal(("345", "100"), (Stat("Type_3/A"), Stat("Type_3/B")));
+        Type("press " + Shop + "Tabs/Skill", "press " + Shop + "Pages/Skill/All_0");
+        Assert.Equal(("0%\n+5%", "0%\n+5%"), (Stat("Type_15/A"), Stat("Type_15/B")));
+    }
+
+    [Fact]
     public void The_store_leaves_packs_unpaid_unless_a_payment_goes_through()
     {
         PrefManager.SetPref(PrefManager.UnlockLevel, 2);
