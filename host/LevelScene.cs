@@ -252,7 +252,7 @@ public static partial class Scenes
         }
         menu.itemDonate = new List<GameBonusMagazineItem>();
         var donate = UI("Donate_packs", go.transform);
-        for (int i = 0; i < 5; i++) menu.itemDonate.Add(BonusItem("Pack_" + i, donate.transform));
+        for (int i = 0; i < 5; i++) menu.itemDonate.Add(DonatePack(i, donate.transform, go.GetComponent<Purchaser>()));
         var recomend = UI("Recomend", go.transform).AddComponent<BonusMenuRecomendButtonController>();
         recomend.gameObject.AddComponent<Animator>();
         recomend.bonusMenu = menu;
@@ -263,6 +263,16 @@ public static partial class Scenes
         Btn("Close", recomend.transform, recomend.Close);
         menu.recomendDonateButton = recomend;
         return menu;
+    }
+
+    /// <summary>A donate pack: the price and coins the game fills in, and its Buy through the store.</summary>
+    static GameBonusMagazineItem DonatePack(int pack, Transform parent, Purchaser purchaser)
+    {
+        var item = UI("Pack_" + pack, parent).AddComponent<GameBonusMagazineItem>();
+        item.moneyText = Label("Price", item.transform);
+        item.valueText = Label("Value", item.transform);
+        Btn("Buy", item.transform, () => purchaser.BuyConsumable(pack));
+        return item;
     }
 
     /// <summary>An item with its two looks: child 0 pays with coins only, child 1 also offers an ad.</summary>

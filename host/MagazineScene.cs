@@ -223,14 +223,7 @@ public static partial class Scenes
         var donateList = donatePage.AddComponent<MagazineDonateController>();
         recomend.magazineDonate = donateList;
         donateList.itemDonate = new List<GameBonusMagazineItem>();
-        for (int i = 0; i < 5; i++)
-        {
-            int pack = i;
-            var item = BonusItem("Pack_" + i, donatePage.transform);
-            item.transform.GetChild(0).gameObject.SetActive(true);
-            Btn("Buy", item.transform, () => purchaser.BuyConsumable(pack));
-            donateList.itemDonate.Add(item);
-        }
+        for (int i = 0; i < 5; i++) donateList.itemDonate.Add(DonatePack(i, donatePage.transform, purchaser));
         donateList.xpItemDonate = new List<GameObject>();
         for (int i = 0; i < 3; i++)
         {

@@ -92,7 +92,7 @@ public class ControlsTests : GameTest
     }
 
     [Fact]
-    public void Short_of_coins_the_donate_pack_is_offered_and_the_store_leaves_it_unpaid()
+    public void Short_of_coins_the_donate_pack_is_offered_the_store_leaves_it_unpaid_and_a_paid_pack_credits_the_coins()
     {
         Veteran("1_level", coins: 100);
         Type("press " + Ui + "Game_interface/Bonus", "wait 0.1", "press " + Bonus + "Life/Coins_only/Buy");
@@ -104,6 +104,10 @@ public class ControlsTests : GameTest
         Type("press " + Bonus + "Life/Coins_only/Buy", "press " + Bonus + "Recomend/Buy");
         Assert.Equal(1100, PlayerPrefs.GetInt(PrefManager.MagazineMoney));
         Assert.Equal("1100", Text(Bonus + "Coins"));
+        Type("press " + Bonus + "Donate");
+        Assert.Equal(("3.99$", "+7000"), (Text(Bonus + "Donate_packs/Pack_2/Price"), Text(Bonus + "Donate_packs/Pack_2/Value")));
+        Type("press " + Bonus + "Donate_packs/Pack_2/Buy");
+        Assert.Equal("8100", Text(Bonus + "Coins"));
     }
 
     [Fact]
