@@ -225,7 +225,7 @@ public static partial class Scenes
         fade.transform.SetAsLastSibling();
     }
 
-    public const int LevelCount = 8;
+    public const int LevelCount = 14;
 
     // ---- choose_level_menu: level tiles, difficulty, timed reward, rate prompt ----
     static void ChooseLevelMenu()

@@ -119,6 +119,15 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void Winning_level_13_starts_the_special_offer_count()
+    {
+        Host.Start("13_level");
+        Type("wait 0.2");
+        GameObject.Find("Interface Camera/Canvas").transform.Find("Win_menu").gameObject.SetActive(true);
+        Assert.Equal(10, PlayerPrefs.GetInt(PrefManager.SpecialOfferCount));
+    }
+
+    [Fact]
     public void At_no_lives_left_the_level_is_lost_and_retry_deletes_the_autosave()
     {
         TutorialDone();
