@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Xml;
 using UnityEngine.Advertisements;
 using TMPro;
+using System.Globalization;
 
 /// <summary>
 /// Pauses the game while the shop is open and sells lives, coins, damage and speed for shop
@@ -178,7 +179,7 @@ public class GameBonusMenuController : MonoBehaviour
 		foreach(XmlElement ve in mapInfo.SelectNodes("donate/donateItem"))
 		{
 			valuesDonate.Add(int.Parse(ve.GetAttribute("value")));
-			pricesDonate.Add (float.Parse(ve.GetAttribute ("price")));
+			pricesDonate.Add (float.Parse(ve.GetAttribute ("price"), CultureInfo.InvariantCulture));
 			// pricesDonate.Count - 1 is the index of the row just added.
 			if (pricesDonate.Count - 1 < itemDonate.Count) {
 				itemDonate [pricesDonate.Count - 1].moneyText.text = (pricesDonate [pricesDonate.Count - 1] ).ToString ()+ "$";

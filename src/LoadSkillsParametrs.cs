@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Reads plane and bombHelp entries from the same tower XML used for towers.
@@ -26,12 +27,11 @@ public class LoadSkillsParametrs : MonoBehaviour
             gun_parametrs gp = new gun_parametrs();
             int type = int.Parse(node.GetAttribute("type")); 
             int num =  int.Parse(node.GetAttribute("num"));
-            // float.Parse follows the current culture, so decimal separators in the XML must match
-            // the device locale.
-            float v = float.Parse(node.GetAttribute("v"));
-            float r = float.Parse(node.GetAttribute("radius"));
-            float d = float.Parse(node.GetAttribute("damage"));
-            float ta = float.Parse(node.GetAttribute("timeAttack"));
+            // Numbers in the XML use '.' decimals whatever the device locale.
+            float v = float.Parse(node.GetAttribute("v"), CultureInfo.InvariantCulture);
+            float r = float.Parse(node.GetAttribute("radius"), CultureInfo.InvariantCulture);
+            float d = float.Parse(node.GetAttribute("damage"), CultureInfo.InvariantCulture);
+            float ta = float.Parse(node.GetAttribute("timeAttack"), CultureInfo.InvariantCulture);
             int p = int.Parse(node.GetAttribute("price"));
             gp.setWN(type, num, v, r, d, ta, p);
             planeParametrs.Add(gp);
@@ -44,10 +44,10 @@ public class LoadSkillsParametrs : MonoBehaviour
             gun_parametrs gp = new gun_parametrs();
             int type = int.Parse(node.GetAttribute("type"));
             int num = int.Parse(node.GetAttribute("num"));
-            float v = float.Parse(node.GetAttribute("v"));
-            float r = float.Parse(node.GetAttribute("radius"));
-            float d = float.Parse(node.GetAttribute("damage"));
-            float ta = float.Parse(node.GetAttribute("timeAttack"));
+            float v = float.Parse(node.GetAttribute("v"), CultureInfo.InvariantCulture);
+            float r = float.Parse(node.GetAttribute("radius"), CultureInfo.InvariantCulture);
+            float d = float.Parse(node.GetAttribute("damage"), CultureInfo.InvariantCulture);
+            float ta = float.Parse(node.GetAttribute("timeAttack"), CultureInfo.InvariantCulture);
             int p = int.Parse(node.GetAttribute("price"));
             gp.setWN(type, num, v, r, d, ta, p);
             rocketParametrs.Add(gp);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 
 public class LoadTowerParametrs : MonoBehaviour
 {
@@ -26,13 +27,13 @@ public class LoadTowerParametrs : MonoBehaviour
             if (level == 0)
             {
                 // Every base row must carry all seven attributes or parsing throws.
-                float r = float.Parse(node.GetAttribute("radius"));
-                float d = float.Parse(node.GetAttribute("damage"));
-                float vF = float.Parse(node.GetAttribute("vFire"));
-                float vB = float.Parse(node.GetAttribute("vBullet"));
+                float r = float.Parse(node.GetAttribute("radius"), CultureInfo.InvariantCulture);
+                float d = float.Parse(node.GetAttribute("damage"), CultureInfo.InvariantCulture);
+                float vF = float.Parse(node.GetAttribute("vFire"), CultureInfo.InvariantCulture);
+                float vB = float.Parse(node.GetAttribute("vBullet"), CultureInfo.InvariantCulture);
                 int p = int.Parse(node.GetAttribute("price"));
-                float xp = float.Parse(node.GetAttribute("expirience"));
-                float kS = float.Parse(node.GetAttribute("kShip"));
+                float xp = float.Parse(node.GetAttribute("expirience"), CultureInfo.InvariantCulture);
+                float kS = float.Parse(node.GetAttribute("kShip"), CultureInfo.InvariantCulture);
                 gp.set(type, level, r, d, vF, vB, p, xp, kS);
                 towerParametrs.Add(gp);
             }

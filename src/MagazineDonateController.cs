@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Xml;
 using TMPro;
+using System.Globalization;
 
 public class MagazineDonateController : MonoBehaviour
 {
@@ -25,7 +26,7 @@ public class MagazineDonateController : MonoBehaviour
         foreach (XmlElement node in xmlDoc.SelectNodes("donate/donateItem"))
         {
             valuesDonate.Add(int.Parse(node.GetAttribute("value")));
-            pricesDonate.Add(float.Parse(node.GetAttribute("price")));
+            pricesDonate.Add(float.Parse(node.GetAttribute("price"), CultureInfo.InvariantCulture));
             // XML items beyond the UI slots are still stored but get no labels.
             if (pricesDonate.Count - 1 < itemDonate.Count)
             {

@@ -43,8 +43,8 @@ public class MagazineInterfaceController : MonoBehaviour
 
     void Update()
     {
-        // Back key leaves only when no fade is running.
-        if (Input.GetKeyDown(KeyCode.Escape) && FadeController.isClose)
+        // Back key leaves only when no fade is running and, as Back, after the play tutorial step.
+        if (Input.GetKeyDown(KeyCode.Escape) && FadeController.isClose && PrefManager.HasPref(PrefManager.AdviceMagazinePlay))
         {
             fps_Controller.Activate(0.5f);
             StartCoroutine(fade.StartSwitch(SceneSwitcher.chooseSceneName));

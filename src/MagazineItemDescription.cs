@@ -421,9 +421,15 @@ public class MagazineItemDescription : MonoBehaviour
 			{
 			}
 			int num38 = 0;
-			// Unlike the other rocket cases, this one uses only the table count and ignores any
-			// saved extra units for the level.
-			num38 = this.skillParametrs.rocketParametrs[id].num;
+			// As in the other rocket cases, saved extra units are added to the table count.
+			if (PrefManager.HasPref(PrefManager.RocketBonus, 0, id))
+			{
+				num38 = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, id) + this.skillParametrs.rocketParametrs[id].num;
+			}
+			else
+			{
+				num38 = this.skillParametrs.rocketParametrs[id].num;
+			}
 			float num39 = (float)num38 * this.skillParametrs.rocketParametrs[id].damage * (1f + num37 / 100f);
 			this.type_7_damageText.transform.GetChild(0).GetComponent<Text>().text = num39.ToString();
 			float num40 = this.skillParametrs.rocketParametrs[id].radius;

@@ -512,7 +512,7 @@ public class TreeElement : MonoBehaviour {
         {
             if(type == TypeMagazine.Tower)
             {
-                int bonusNum = 0;
+                int bonusNum = -1;
                 if (ability == tower_controller.Bonuses.Speed)
                 {
                     bonusNum = 0;

@@ -5,6 +5,7 @@ using System;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.Advertisements;
+using System.Globalization;
 
 public class level_loader : MonoBehaviour {
 
@@ -322,10 +323,10 @@ public class level_loader : MonoBehaviour {
 
 
         foreach (XmlElement node in xmldoc.SelectNodes("level/percentDif")) {
-            PERCENTTOMAXDIFF = float.Parse(node.GetAttribute("percentMaxDiff"));
-            PERCENTTODIFF = float.Parse(node.GetAttribute("percentToDiff"));
-            MAXPERCENTTOWAVE = float.Parse(node.GetAttribute("percentWaveDelta"));
-            PERCENTTOUNREALDIFF = float.Parse(node.GetAttribute("percentUnreal"));
+            PERCENTTOMAXDIFF = float.Parse(node.GetAttribute("percentMaxDiff"), CultureInfo.InvariantCulture);
+            PERCENTTODIFF = float.Parse(node.GetAttribute("percentToDiff"), CultureInfo.InvariantCulture);
+            MAXPERCENTTOWAVE = float.Parse(node.GetAttribute("percentWaveDelta"), CultureInfo.InvariantCulture);
+            PERCENTTOUNREALDIFF = float.Parse(node.GetAttribute("percentUnreal"), CultureInfo.InvariantCulture);
         }
 
         // maxWave counts the lines marked last, so each wave must end with exactly one last line.
@@ -336,11 +337,11 @@ public class level_loader : MonoBehaviour {
             int type = int.Parse(node.GetAttribute("type"));
             int subType = int.Parse(node.GetAttribute("subType"));
             int road = int.Parse(node.GetAttribute("road"));
-            float lives = float.Parse(node.GetAttribute("lives"));
-            float speed = float.Parse(node.GetAttribute("speed"));
+            float lives = float.Parse(node.GetAttribute("lives"), CultureInfo.InvariantCulture);
+            float speed = float.Parse(node.GetAttribute("speed"), CultureInfo.InvariantCulture);
             int price = int.Parse(node.GetAttribute("price"));
-            float timeStart = float.Parse(node.GetAttribute("timeStart"));
-            float timeDelta = float.Parse(node.GetAttribute("timeDelta"));
+            float timeStart = float.Parse(node.GetAttribute("timeStart"), CultureInfo.InvariantCulture);
+            float timeDelta = float.Parse(node.GetAttribute("timeDelta"), CultureInfo.InvariantCulture);
             int num = int.Parse(node.GetAttribute("num"));
             bool waitPrevious = bool.Parse(node.GetAttribute("waitPrevious"));
             bool last = bool.Parse(node.GetAttribute("last"));
@@ -614,7 +615,7 @@ public class level_loader : MonoBehaviour {
                 }
             }
             if (addTower) {
-                float radius = float.Parse(node.GetAttribute("radius"));
+                float radius = float.Parse(node.GetAttribute("radius"), CultureInfo.InvariantCulture);
 
                 float bonus = 0;
                 if (PrefManager.HasPref(PrefManager.BonusSkillDamage))
@@ -624,16 +625,15 @@ public class level_loader : MonoBehaviour {
                 // Skill and per-tower bonuses are whole percents that add up. 10 and 15 give a
                 // factor of 1.25 on damage.
                 bonus = 1 + bonus / 100f;
-                float damage = float.Parse(node.GetAttribute("damage")) * bonus;
-                float vFire = float.Parse(node.GetAttribute("vFire"));
-                float vBullet = float.Parse(node.GetAttribute("vBullet"));
+                float damage = float.Parse(node.GetAttribute("damage"), CultureInfo.InvariantCulture) * bonus;
+                float vFire = float.Parse(node.GetAttribute("vFire"), CultureInfo.InvariantCulture);
+                float vBullet = float.Parse(node.GetAttribute("vBullet"), CultureInfo.InvariantCulture);
                 int price = int.Parse(node.GetAttribute("price"));
-                float expirience = float.Parse(node.GetAttribute("expirience"));
-                float kShip = float.Parse(node.GetAttribute("kShip"));
+                float expirience = float.Parse(node.GetAttribute("expirience"), CultureInfo.InvariantCulture);
+                float kShip = float.Parse(node.GetAttribute("kShip"), CultureInfo.InvariantCulture);
 
-                // This condition is true for every type, so the fire-rate bonus applies to all
-                // towers.
-                if (type != 2 || type != 4) {
+                // The fire-rate bonus applies to every tower but types 2 and 4.
+                if (type != 2 && type != 4) {
                     float bonusVfire = 0;
                     if (PrefManager.HasPref(PrefManager.BonusSkillSpeed))
                         bonusVfire += PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
@@ -660,8 +660,8 @@ public class level_loader : MonoBehaviour {
         foreach (XmlElement node in xmldoc.SelectNodes("info/bomb")) {
             gun_parametrs temp = new gun_parametrs();
             int type = int.Parse(node.GetAttribute("type"));
-            float radius = float.Parse(node.GetAttribute("radius"));
-            float damage = float.Parse(node.GetAttribute("damage"));
+            float radius = float.Parse(node.GetAttribute("radius"), CultureInfo.InvariantCulture);
+            float damage = float.Parse(node.GetAttribute("damage"), CultureInfo.InvariantCulture);
             int price = int.Parse(node.GetAttribute("price"));
             temp.set(type, radius, damage, price);
             bombParametrs.Add(temp);
@@ -673,10 +673,10 @@ public class level_loader : MonoBehaviour {
             gun_parametrs temp = new gun_parametrs();
             int type = int.Parse(node.GetAttribute("type"));
             int num = int.Parse(node.GetAttribute("num"));
-            float v = float.Parse(node.GetAttribute("v"));
-            float radius = float.Parse(node.GetAttribute("radius"));
-            float damage = float.Parse(node.GetAttribute("damage"));
-            float timeAttack = float.Parse(node.GetAttribute("timeAttack"));
+            float v = float.Parse(node.GetAttribute("v"), CultureInfo.InvariantCulture);
+            float radius = float.Parse(node.GetAttribute("radius"), CultureInfo.InvariantCulture);
+            float damage = float.Parse(node.GetAttribute("damage"), CultureInfo.InvariantCulture);
+            float timeAttack = float.Parse(node.GetAttribute("timeAttack"), CultureInfo.InvariantCulture);
             int price = int.Parse(node.GetAttribute("price"));
             temp.setWN(type, num, v, radius, damage, timeAttack, price);
             planeParametrs.Add(temp);
@@ -686,10 +686,10 @@ public class level_loader : MonoBehaviour {
             gun_parametrs temp = new gun_parametrs();
             int type = int.Parse(node.GetAttribute("type"));
             int num = int.Parse(node.GetAttribute("num"));
-            float v = float.Parse(node.GetAttribute("v"));
-            float radius = float.Parse(node.GetAttribute("radius"));
-            float damage = float.Parse(node.GetAttribute("damage"));
-            float timeAttack = float.Parse(node.GetAttribute("timeAttack"));
+            float v = float.Parse(node.GetAttribute("v"), CultureInfo.InvariantCulture);
+            float radius = float.Parse(node.GetAttribute("radius"), CultureInfo.InvariantCulture);
+            float damage = float.Parse(node.GetAttribute("damage"), CultureInfo.InvariantCulture);
+            float timeAttack = float.Parse(node.GetAttribute("timeAttack"), CultureInfo.InvariantCulture);
             int price = int.Parse(node.GetAttribute("price"));
             temp.setWN(type, num, v, radius, damage, timeAttack, price);
             bombHelpParametrs.Add(temp);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -112,7 +113,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void Plane_and_skill_descriptions_show_the_stats_with_the_bought_bonuses()
+    public void Plane_rocket_and_skill_descriptions_show_the_stats_with_the_bought_bonuses()
     {
         string Stat(string path) => GameObject.Find(Shop + "Description/" + path + "/Value").GetComponent<UnityEngine.UI.Text>().text;
         Open(20000, 10);
@@ -121,6 +122,11 @@ public class ShopTests : GameTest
         Buy(Shop + "Pages/Plane/Damage_0");
         Type("press " + Shop + "Tabs/Tower_0", "press " + Shop + "Tabs/Plane");
         Assert.Equal(("345", "100"), (Stat("Type_3/A"), Stat("Type_3/B")));
+        Type("press " + Shop + "Tabs/Rocket");
+        Buy(Shop + "Pages/Rocket/Level_0");
+        Buy(Shop + "Pages/Rocket/Addition_0");
+        Type("press " + Shop + "Tabs/Tower_0", "press " + Shop + "Tabs/Rocket");
+        Assert.Equal("500", Stat("Type_7/A"));
         Type("press " + Shop + "Tabs/Skill", "press " + Shop + "Pages/Skill/All_0");
         Assert.Equal(("0%\n+5%", "0%\n+5%"), (Stat("Type_15/A"), Stat("Type_15/B")));
     }
@@ -144,6 +150,25 @@ public class ShopTests : GameTest
         Assert.False(Active(Shop + "Pages/Donate/NoAd"));
         Assert.Equal(("3100", 3100), (Text(Shop + "Coins"), PlayerPrefs.GetInt(PrefManager.MagazineMoney)));
         Assert.Equal(("6", 6), (Text(Shop + "XP"), PlayerPrefs.GetInt(PrefManager.ExpirienceLevel)));
+    }
+
+    [Fact]
+    public void Under_a_comma_locale_the_donate_prices_and_the_level_data_still_read_their_dot_decimals()
+    {
+        var before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ru-RU");
+        try
+        {
+            Open(100, 4);
+            Type("press " + Shop + "Tabs/Donate");
+            Assert.Equal("0,99$", Text(Shop + "Pages/Donate/Pack_0/Price"));
+            Engine.Reset();
+            Host.Start("1_level");
+            Type("wait 0.2");
+            Assert.Equal(0.5f, level_loader.towerParametrs[8][0].kShip);
+            Assert.DoesNotContain("[exception]", Output.ToString());
+        }
+        finally { CultureInfo.CurrentCulture = before; }
     }
 
     [Fact]
