@@ -14,8 +14,8 @@ public class AdviceManager : MonoBehaviour {
 
             cur++;
 
-            // A stored index beyond the list, after tips are removed, is not wrapped and throws.
-            if(cur == adviceImage.Count) {
+            // A stored index at or beyond the list, after tips are removed, wraps to the first.
+            if(cur >= adviceImage.Count) {
                 cur = 0;
             }
 

@@ -72,10 +72,13 @@ public class GunIcoController2_0 : MonoBehaviour
 		else
 		{
 			// In the lesson the hand hint is hidden while the icon is open and shown again on
-			// close. handAdviceSetupTower is set only by Init when TargetLesson exists, so Init
-			// must run before the first enable.
+			// close. handAdviceSetupTower is set only by the tower path of Init when TargetLesson
+			// exists; the other icons have no hint to hide.
 			isLesson = true;
-			handAdviceSetupTower.SetActive(false);
+			if (handAdviceSetupTower != null)
+			{
+				handAdviceSetupTower.SetActive(false);
+			}
 		}
 		canCreate = false;
 		lastOkPosition = new Vector3(0f, 0f, -100f);

@@ -49,6 +49,10 @@ public class HandAdviceController : MonoBehaviour {
 				for (int i = 0; i < disableObject.Count; ++i) {
 					disableObject[i].SetActive(false);
 				}
+				// What was hidden only while this hint was unseen shows again.
+				for (int i = 0; i < disableObjectUndoShow.Count; ++i) {
+					disableObjectUndoShow[i].SetActive(true);
+				}
 				gameObject.SetActive(false);
 			}
 		}

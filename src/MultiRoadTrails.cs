@@ -367,12 +367,8 @@ public class MultiRoadTrails : MonoBehaviour
         for (int j = 0; j < road.Count; j++)
         {
 
-            // The whole road is treated as reversed if its start lies right of its end; the flag
-            // is never cleared, so all later routes in the list are also flipped.
-            if (road[j][0].x > road[j][road[j].Count - 1].x)
-            {
-                isReversed = true;
-            }
+            // Each route is treated as reversed if its start lies right of its end.
+            isReversed = road[j][0].x > road[j][road[j].Count - 1].x;
 
             //создание многоуровневой дороги
             GameObject lvlRoadGameObject = new GameObject();

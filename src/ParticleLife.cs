@@ -28,19 +28,18 @@ public class ParticleLife : MonoBehaviour
         this.time0 = time;
         this.time = time0;
         this.speedScale = speedScale;
-        // Components are cached on the first call only; the animator speed is also fixed there, so
-        // later calls keep the first lifetime's speed.
+        // Components are cached on the first call only.
         if (cashTransform == null)
         {
             cashTransform = transform;
             particleTransform = cashTransform.GetChild(0);
             cashGameObject = gameObject;
             particleAnimator = particleTransform.GetComponent<Animator>();
-            // Time 0 gives an infinite animator speed. Example: time 0.5 gives speed 2, so one
-            // clip plays during the lifetime.
-            speedParticleAnimator = 1 / time;
-            particleAnimator.speed = speedParticleAnimator;
         }
+        // Time 0 gives an infinite animator speed. Example: time 0.5 gives speed 2, so one
+        // clip plays during the lifetime.
+        speedParticleAnimator = 1 / time;
+        particleAnimator.speed = speedParticleAnimator;
         cashTransform.localScale = new Vector3(scale, scale, 1);
         cashTransform.rotation = Quaternion.Euler(0, 0, ang);
         particleTransform.rotation = Quaternion.Euler(0, 0, Random.Range(0, 360));

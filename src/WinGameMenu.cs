@@ -74,9 +74,8 @@ public class WinGameMenu : MonoBehaviour
         // Lives fraction with bonus lives weighted 1.5. Example: 15 left of 20 start with no bonus
         // gives 0.75.
         float resultLives = interface_controller.life / (float)(interface_controller.startLife + 1.5f * interface_controller.earnLifeByBonus);
-        // Earned over spent money; zero spending gives an infinite or NaN ratio before the int
-        // cast.
-        float resultBalance = (float)interface_controller.totalMoney / (float)interface_controller.spendMoney;
+        // Earned over spent money; zero spending counts as one coin spent.
+        float resultBalance = (float)interface_controller.totalMoney / (float)Mathf.Max(1, interface_controller.spendMoney);
         // Score = lives^2 × balance × (4 − difficulty) × 10000; e.g. 0.75, 1.0, difficulty 1 gives
         // 16875.
         scores = (int)(Mathf.Pow(resultLives,2) * Mathf.Pow(resultBalance,1) * (4 - GameParametrs.DIFFICULT) * 10000);
@@ -88,7 +87,8 @@ public class WinGameMenu : MonoBehaviour
         float koefMoney = 1;
 
 
-        // Lower difficulty values earn less money but mark a higher medal for this level.
+        // Lower difficulty values are harder (-1 unreal, 2 easy): the factor divides the lives kept
+        // below, so they earn more money, and they mark a higher medal for this level.
         switch (GameParametrs.DIFFICULT){
             case -1:
                  koefMoney = 0.7f;
@@ -214,9 +214,9 @@ public class WinGameMenu : MonoBehaviour
             camera_controller.SetTimeScale(1);
 
             StartCoroutine(SwitchScene());
-        }
 
-        isClickContinue = true;
+            isClickContinue = true;
+        }
     }
 
     IEnumerator SwitchScene()
@@ -250,9 +250,8 @@ public class WinGameMenu : MonoBehaviour
             isSpecialOffer = true;
         }
 
-        // Readiness is checked for "rewardedVideo" while "video" is shown. An active special offer
-        // suppresses the ad.
-        if (Advertisement.isSupported && Advertisement.isInitialized && Advertisement.IsReady("rewardedVideo") && !isSpecialOffer)
+        // An active special offer suppresses the ad.
+        if (Advertisement.isSupported && Advertisement.isInitialized && Advertisement.IsReady("video") && !isSpecialOffer)
         {
             ShowOptions options = new ShowOptions();
             options.resultCallback = HandleShowResult;

@@ -163,8 +163,9 @@ public class camera_controller : MonoBehaviour
 			startFps = fps_Controller.GetTargetFPS() - 5;
 			currentFps = startFps;
 		}
-		currentFps += deltaFps;
-		// Above the ceiling nothing changes, so repeated +5 steps stop at the target.
+		// Capped at the ceiling, so repeated +5 steps stop at the target and only restart the lag
+		// window.
+		currentFps = Mathf.Min(currentFps + deltaFps, startFps + 5);
 		if (currentFps <= startFps+5)
 		{
 			currentFps = Mathf.Clamp(currentFps, fps_Controller.GetMinFPS(), startFps + 5);

@@ -23,6 +23,8 @@ public class rocket1_controller : rocket_controller
         int horizontalDirection)
     {
         base.Refresh(pos, ang, newTarget, damage, v0, kShip, isNeedkShip, horizontalDirection);
+        // A rocket that expired without bursting must not keep the last shot's distance.
+        distPrev = 4000000;
         // Aim point is scattered by up to rPogreshnost on each axis, in a square rather than a
         // circle.
         positionTarget = newTarget.position + new Vector3(Random.Range(-1.0f, 1.0f) * rPogreshnost,

@@ -88,18 +88,22 @@ public class settings_menu_controller : MonoBehaviour
     }
 
     /// <summary>
-    /// Stores 1 or 0 under SoundMusic, which LoadAudioParam reads at startup. This method expects
-    /// an object named "Sound Track" to be in the scene.
+    /// Stores 1 or 0 under SoundMusic, which LoadAudioParam reads at startup. As in Init, the
+    /// music track is switched only if an object named "Sound Track" exists.
     /// </summary>
     public void muteMusic()
     {
+        GameObject st = GameObject.Find("Sound Track");
         if (GameParametrs.ISSOUND)
         {
             sound.gameObject.SetActive(false);
             sound_off.gameObject.SetActive(true);
             GameParametrs.ISSOUND = false;
             PrefManager.SetPref(PrefManager.SoundMusic, 0);
-            GameObject.Find("Sound Track").GetComponent<AudioSource>().enabled = false;
+            if (st != null)
+            {
+                st.GetComponent<AudioSource>().enabled = false;
+            }
         }
         else if (!GameParametrs.ISSOUND)
         {
@@ -107,7 +111,10 @@ public class settings_menu_controller : MonoBehaviour
             sound_off.gameObject.SetActive(false);
             GameParametrs.ISSOUND = true;
             PrefManager.SetPref(PrefManager.SoundMusic, 1);
-            GameObject.Find("Sound Track").GetComponent<AudioSource>().enabled = true;
+            if (st != null)
+            {
+                st.GetComponent<AudioSource>().enabled = true;
+            }
         }
     }
 

@@ -78,10 +78,10 @@ public class tower2_controller : tower_controller
         float var = 1.5f;
         startAng = cashTransform.eulerAngles.z;
 
-        // The tank triangle reaches 1.2 times the range and ships reach a further 1.2, so r of 100
-        // gives 120 for tanks and 144 for ships.
+        // The tank triangle reaches 1.2 times the range, so r of 100 gives 120. The ships' box
+        // holds their whole triangle, whose sides are (120+80)*1.5 = 300 long.
         rAttack = r * 1.2f;
-        rShip = rAttack * 1.2f;
+        rShip = (rAttack + xp) * var;
 
         // The apex sits xp units behind the tower centre so the cone already has width at the
         // barrel; the two far corners lie ang degrees either side of the facing.

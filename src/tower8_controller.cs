@@ -9,6 +9,7 @@ public class tower8_controller : tower_controller
 {
     public List<Transform> planes;
     List<Transform> targetPlanes = new List<Transform>();
+    List<bool> isNeedkShipPlanes = new List<bool>();
     List<float> deltaTimeGun = new List<float>();
     List<float> deltaTimeGun0 = new List<float>();
     public float planeSpeed, planeSpeedRotate;
@@ -40,7 +41,7 @@ public class tower8_controller : tower_controller
                 // 1/vFire plus its stagger offset.
                 deltaTimeGun0[curAng] = i * deltaTimePlanesGun + j * deltaTimeCurrentPlanesGun + (1 / vFire);
                 // Starting above the period makes every gun fire on the first qualifying frame.
-                deltaTimeGun[curAng] = deltaTimeGun0[i] + 1;
+                deltaTimeGun[curAng] = deltaTimeGun0[curAng] + 1;
                 curAng++;
             }
         }
@@ -64,6 +65,7 @@ public class tower8_controller : tower_controller
         for (int i = 0; i < planes.Count; i++)
         {
             targetPlanes.Add(null);
+            isNeedkShipPlanes.Add(false);
         }
 
         // At level 0 this tower adds 6 to the rocket pool of kind 2.
@@ -188,9 +190,8 @@ public class tower8_controller : tower_controller
                 {
                     minDist = dist;
                     targetPlanes[planeId] = target;
-                    // This is a tower-wide flag, so it reflects the last target picked by any
-                    // plane.
-                    isNeedkShip = isShip;
+                    // Each plane keeps whether its own target is a ship.
+                    isNeedkShipPlanes[planeId] = isShip;
                 }
             }
         }
@@ -231,7 +232,7 @@ public class tower8_controller : tower_controller
                     level_factory.createRocket(2,
                         planes[tempIdPlanesAttackTarget].GetChild(tempIdGunAttackTarget).position,
                         planes[tempIdPlanesAttackTarget].rotation.eulerAngles.z,
-                        targetPlanes[tempIdPlanesAttackTarget], damage, vBullet, kShip,isNeedkShip, -1);
+                        targetPlanes[tempIdPlanesAttackTarget], damage, vBullet, kShip,isNeedkShipPlanes[tempIdPlanesAttackTarget], -1);
                     CountExpirience(damage);
                 }
                 // The timer resets even without a target, so a gun does not fire the instant a

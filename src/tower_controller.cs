@@ -1477,7 +1477,7 @@ public class tower_controller : MonoBehaviour
                                         if (towerMenu.GetComponentInParent<Animator>().GetBool("show"))
                                         {
                                             Vector3 t = Camera.main.WorldToViewportPoint(mousePosNoCollider);
-                                            if (t.x > 0.3f)
+                                            if (t.x < 0.3f)
                                             {
                                                 return;
                                             }

@@ -150,4 +150,15 @@ public class ControlsTests : GameTest
         Type("pinch 0 0 600 50", "pinch 0 0 600 50");
         Assert.Equal(450, cam.orthographicSize);
     }
+
+    [Fact]
+    public void After_smooth_play_at_the_top_frame_rate_a_lagging_level_lowers_it()
+    {
+        Veteran("1_level");
+        Type("wait 12");
+        Engine.FrameStep = 1 / 20f;
+        try { Type("wait 8"); }
+        finally { Engine.FrameStep = 1 / 60f; }
+        Assert.Equal(55, fps_Controller.GetTargetFPS());
+    }
 }
