@@ -156,7 +156,7 @@ public class MagazineItemDescription : MonoBehaviour
 		{
 			// The experience cost is shown only while the player has less than the price. Several
 			// cases below hide or show this label again after this check, so their setting wins.
-			if ((float)MagazineController.expirience < this.updater.GetExpirience())
+			if (MagazineController.expirience < this.updater.GetExpirience())
 			{
 				this.needXpText.gameObject.SetActive(true);
 				this.needXpText.transform.GetChild(0).GetComponent<Text>().text = this.updater.GetExpirience().ToString();
@@ -170,14 +170,14 @@ public class MagazineItemDescription : MonoBehaviour
 		{
 		case 0:
 		{
-			float num = PrefManager.GetIntPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
-			float num2 = PrefManager.GetIntPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
+			float damageBonus = PrefManager.GetIntPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
+			float speedBonus = PrefManager.GetIntPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
 			// Damage is base damage scaled by the combined percent bonus. For example, base 10
 			// with a tower bonus of 15 and a skill bonus of 5 gives 10 * 1.2 = 12.
-			float num3 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + num / 100f);
-			float num4 = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + num2 / 100f);
-			this.type_0_damageText.transform.GetChild(0).GetComponent<Text>().text = num3.ToString();
-			this.type_0_asText.transform.GetChild(0).GetComponent<Text>().text = num4.ToString();
+			float damage = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + damageBonus / 100f);
+			float attackSpeed = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + speedBonus / 100f);
+			this.type_0_damageText.transform.GetChild(0).GetComponent<Text>().text = damage.ToString();
+			this.type_0_asText.transform.GetChild(0).GetComponent<Text>().text = attackSpeed.ToString();
 			this.needXpText.gameObject.SetActive(false);
 			break;
 		}
@@ -192,42 +192,40 @@ public class MagazineItemDescription : MonoBehaviour
 			// The result depends on this updater's position in the magazine. Cases 2, 4, 8 and 15
 			// all read index 1, and cases 2 and 15 also read index 2.
 			List<int> additionalBonus = this.updater.magazine.GetAdditionalBonus(this.updater);
-			float num5 = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (PrefManager.GetIntPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed)) / 100f);
-			float num6 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (PrefManager.GetIntPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillDamage)) / 100f);
+			float attackSpeed = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (PrefManager.GetIntPref(PrefManager.TowerAttackSpeedBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed)) / 100f);
+			float damage = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (PrefManager.GetIntPref(PrefManager.TowerDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.BonusSkillDamage)) / 100f);
 			// The preview for the next level puts additionalBonus[2] in place of the tower's saved
 			// speed bonus, but keeps the skill bonus. The list holds level, damage and speed.
-			float num7 = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (float)(additionalBonus[2] + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed)) / 100f);
-			float num8 = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (float)(additionalBonus[1] + PrefManager.GetIntPref(PrefManager.BonusSkillDamage)) / 100f);
-			string text = string.Empty;
-			if (num8 - num6 >= 0f)
+			float nextAttackSpeed = this.towerParametrs.towerParametrs[this.towerId].vFire * (1f + (additionalBonus[2] + PrefManager.GetIntPref(PrefManager.BonusSkillSpeed)) / 100f);
+			float nextDamage = this.towerParametrs.towerParametrs[this.towerId].damage * (1f + (additionalBonus[1] + PrefManager.GetIntPref(PrefManager.BonusSkillDamage)) / 100f);
+			string damageChange = string.Empty;
+			if (nextDamage - damage >= 0f)
 			{
 				// The difference is cut to two decimals toward zero, not rounded. For example,
 				// 1.239 shows as "+1.23" and -0.017 shows as -0.01. A difference of exactly zero
 				// gets a plus sign and shows as "+0".
-				text = "+" + ((float)((int)(100f * (num8 - num6))) / 100f).ToString();
+				damageChange = "+" + ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
 			else
 			{
-				float num9 = (float)((int)(100f * (num8 - num6))) / 100f;
-				text = num9.ToString();
+				damageChange = ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
-			string text2 = string.Empty;
-			if (num7 - num5 >= 0f)
+			string speedChange = string.Empty;
+			if (nextAttackSpeed - attackSpeed >= 0f)
 			{
-				text2 = "+" + ((float)((int)(100f * (num7 - num5))) / 100f).ToString();
+				speedChange = "+" + ((int)(100f * (nextAttackSpeed - attackSpeed)) / 100f).ToString();
 			}
 			else
 			{
-				float num10 = (float)((int)(100f * (num7 - num5))) / 100f;
-				text2 = num10.ToString();
+				speedChange = ((int)(100f * (nextAttackSpeed - attackSpeed)) / 100f).ToString();
 			}
-			this.type_2_damageText.transform.GetChild(0).GetComponent<Text>().text = num6 + "\n" + text;
-			this.type_2_asText.transform.GetChild(0).GetComponent<Text>().text = num5 + "\n" + text2;
+			this.type_2_damageText.transform.GetChild(0).GetComponent<Text>().text = damage + "\n" + damageChange;
+			this.type_2_asText.transform.GetChild(0).GetComponent<Text>().text = attackSpeed + "\n" + speedChange;
 			break;
 		}
 		case 3:
 		{
-			float num11 = PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1);
+			float damageBonus = PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1);
 			int id;
 			// This finds the highest saved plane level, counting up from 1 while the next key
 			// exists. For example, if keys 1 and 2 exist but 3 does not, id is 2. If key 1 is
@@ -235,25 +233,23 @@ public class MagazineItemDescription : MonoBehaviour
 			for (id = 0; PrefManager.HasPref(PrefManager.PlaneBonus, 0, id + 1); id++)
 			{
 			}
-			int num12 = 0;
+			int count = 0;
 			if (PrefManager.HasPref(PrefManager.PlaneBonus, 0, id))
 			{
 				// A saved value for this level is extra units added on top of the base count from
 				// the level table.
-				num12 = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, id) + this.skillParametrs.planeParametrs[id].num;
+				count = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, id) + this.skillParametrs.planeParametrs[id].num;
 			}
 			else
 			{
-				num12 = this.skillParametrs.planeParametrs[id].num;
+				count = this.skillParametrs.planeParametrs[id].num;
 			}
 			// Total strike damage is count times per-unit damage times the percent bonus. For
 			// example, 3 * 10 * (1 + 20 / 100) = 36.
-			float num13 = (float)num12 * this.skillParametrs.planeParametrs[id].damage * (1f + num11 / 100f);
-			this.type_3_damageText.transform.GetChild(0).GetComponent<Text>().text = num13.ToString();
-			float num14 = this.skillParametrs.planeParametrs[id].radius;
-			this.type_3_radiusText.transform.GetChild(0).GetComponent<Text>().text = num14.ToString();
-			float num15 = this.skillParametrs.planeParametrs[id].attackTime;
-			this.type_3_timeReactionText.transform.GetChild(0).GetComponent<Text>().text = num15.ToString();
+			float damage = count * this.skillParametrs.planeParametrs[id].damage * (1f + damageBonus / 100f);
+			this.type_3_damageText.transform.GetChild(0).GetComponent<Text>().text = damage.ToString();
+			this.type_3_radiusText.transform.GetChild(0).GetComponent<Text>().text = this.skillParametrs.planeParametrs[id].radius.ToString();
+			this.type_3_timeReactionText.transform.GetChild(0).GetComponent<Text>().text = this.skillParametrs.planeParametrs[id].attackTime.ToString();
 			this.needXpText.gameObject.SetActive(false);
 			break;
 		}
@@ -263,32 +259,30 @@ public class MagazineItemDescription : MonoBehaviour
 			for (id = 0; PrefManager.HasPref(PrefManager.PlaneBonus, 0, id + 1); id++)
 			{
 			}
-			List<int> additionalBonus2 = this.updater.magazine.GetAdditionalBonus(this.updater);
-			int num16 = 0;
+			List<int> additionalBonus = this.updater.magazine.GetAdditionalBonus(this.updater);
+			int count = 0;
 			if (PrefManager.HasPref(PrefManager.PlaneBonus, 0, id))
 			{
-				int intPref = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, id);
-				num16 = intPref + this.skillParametrs.planeParametrs[id].num;
+				count = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, id) + this.skillParametrs.planeParametrs[id].num;
 			}
 			else
 			{
-				num16 = this.skillParametrs.planeParametrs[id].num;
+				count = this.skillParametrs.planeParametrs[id].num;
 			}
-			float num17 = (float)num16 * this.skillParametrs.planeParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float damage = count * this.skillParametrs.planeParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			// Only the damage percent changes in this preview. The unit count and the level stay
 			// as they are now.
-			float num18 = (float)num16 * this.skillParametrs.planeParametrs[id].damage * (1f + (float)(additionalBonus2[1] + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			string text3 = string.Empty;
-			if (num18 - num17 >= 0f)
+			float nextDamage = count * this.skillParametrs.planeParametrs[id].damage * (1f + (additionalBonus[1] + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			string damageChange = string.Empty;
+			if (nextDamage - damage >= 0f)
 			{
-				text3 = "+" + ((float)((int)(100f * (num18 - num17))) / 100f).ToString();
+				damageChange = "+" + ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
 			else
 			{
-				float num19 = (float)((int)(100f * (num18 - num17))) / 100f;
-				text3 = num19.ToString();
+				damageChange = ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
-			this.type_4_damageText.transform.GetChild(0).GetComponent<Text>().text = num17 + "\n" + text3;
+			this.type_4_damageText.transform.GetChild(0).GetComponent<Text>().text = damage + "\n" + damageChange;
 			break;
 		}
 		case 5:
@@ -297,145 +291,134 @@ public class MagazineItemDescription : MonoBehaviour
 			for (id = 0; PrefManager.HasPref(PrefManager.PlaneBonus, 0, id + 1); id++)
 			{
 			}
-			int num20 = 0;
+			int count = 0;
 			if (PrefManager.HasPref(PrefManager.PlaneBonus, 0, id))
 			{
-				int intPref2 = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, id);
-				num20 = intPref2 + this.skillParametrs.planeParametrs[id].num;
+				count = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, id) + this.skillParametrs.planeParametrs[id].num;
 			}
 			else
 			{
-				num20 = this.skillParametrs.planeParametrs[id].num;
+				count = this.skillParametrs.planeParametrs[id].num;
 			}
-			int num21 = 0;
+			int nextCount = 0;
 			// The next level is the one the updater points at. Its count, damage, radius and
 			// reaction time are compared with the current highest level found above.
 			if (PrefManager.HasPref(PrefManager.PlaneBonus, 0, this.updater.GetIdBonus()))
 			{
-				int intPref3 = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, this.updater.GetIdBonus());
-				num21 = intPref3 + this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].num;
+				nextCount = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, this.updater.GetIdBonus()) + this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].num;
 			}
 			else
 			{
-				num21 = this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].num;
+				nextCount = this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].num;
 			}
-			float num22 = (float)num20 * this.skillParametrs.planeParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			float num23 = (float)num21 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			string text4 = string.Empty;
-			if (num23 - num22 >= 0f)
+			float damage = count * this.skillParametrs.planeParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float nextDamage = nextCount * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			string damageChange = string.Empty;
+			if (nextDamage - damage >= 0f)
 			{
-				text4 = "+" + ((float)((int)(100f * (num23 - num22))) / 100f).ToString();
+				damageChange = "+" + ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
 			else
 			{
-				float num24 = (float)((int)(100f * (num23 - num22))) / 100f;
-				text4 = num24.ToString();
+				damageChange = ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
-			this.type_5_damageText.transform.GetChild(0).GetComponent<Text>().text = num22 + "\n" + text4;
-			float num25 = this.skillParametrs.planeParametrs[id].radius;
+			this.type_5_damageText.transform.GetChild(0).GetComponent<Text>().text = damage + "\n" + damageChange;
+			float radius = this.skillParametrs.planeParametrs[id].radius;
 			// Radius and reaction time come straight from the two level rows, with no bonus
 			// applied.
-			float num26 = this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].radius;
-			string text5 = string.Empty;
-			if (num26 - num25 >= 0f)
+			float nextRadius = this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].radius;
+			string radiusChange = string.Empty;
+			if (nextRadius - radius >= 0f)
 			{
-				text5 = "+" + ((float)((int)(100f * (num26 - num25))) / 100f).ToString();
+				radiusChange = "+" + ((int)(100f * (nextRadius - radius)) / 100f).ToString();
 			}
 			else
 			{
-				float num27 = (float)((int)(100f * (num26 - num25))) / 100f;
-				text5 = num27.ToString();
+				radiusChange = ((int)(100f * (nextRadius - radius)) / 100f).ToString();
 			}
-			this.type_5_radiusText.transform.GetChild(0).GetComponent<Text>().text = num25 + "\n" + text5;
-			float num28 = this.skillParametrs.planeParametrs[id].attackTime;
-			float num29 = this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].attackTime;
-			string text6 = string.Empty;
-			if (num29 - num28 >= 0f)
+			this.type_5_radiusText.transform.GetChild(0).GetComponent<Text>().text = radius + "\n" + radiusChange;
+			float attackTime = this.skillParametrs.planeParametrs[id].attackTime;
+			float nextAttackTime = this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].attackTime;
+			string attackTimeChange = string.Empty;
+			if (nextAttackTime - attackTime >= 0f)
 			{
-				text6 = "+" + ((float)((int)(100f * (num29 - num28))) / 100f).ToString();
+				attackTimeChange = "+" + ((int)(100f * (nextAttackTime - attackTime)) / 100f).ToString();
 			}
 			else
 			{
-				float num30 = (float)((int)(100f * (num29 - num28))) / 100f;
-				text6 = num30.ToString();
+				attackTimeChange = ((int)(100f * (nextAttackTime - attackTime)) / 100f).ToString();
 			}
-			this.type_5_timeReactionText.transform.GetChild(0).GetComponent<Text>().text = num28 + "\n" + text6;
+			this.type_5_timeReactionText.transform.GetChild(0).GetComponent<Text>().text = attackTime + "\n" + attackTimeChange;
 			break;
 		}
 		case 6:
 		{
 			int idBonus = this.updater.GetIdBonus();
-			string text7 = string.Empty;
+			string countChange = string.Empty;
 			// If the item has not been bought, the preview adds one unit, shown as "+1". If it has
 			// been bought, the count does not change and "0" is shown.
 			if (!this.updater.GetInfoBuy())
 			{
-				text7 = "+1";
+				countChange = "+1";
 			}
 			else
 			{
-				text7 = "0";
+				countChange = "0";
 			}
-			int num31 = 0;
+			int count = 0;
 			if (PrefManager.HasPref(PrefManager.PlaneBonus, 0, idBonus))
 			{
-				int intPref4 = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, idBonus);
-				num31 = intPref4 + this.skillParametrs.planeParametrs[idBonus].num;
+				count = PrefManager.GetIntPref(PrefManager.PlaneBonus, 0, idBonus) + this.skillParametrs.planeParametrs[idBonus].num;
 			}
 			else
 			{
-				num31 = this.skillParametrs.planeParametrs[idBonus].num;
+				count = this.skillParametrs.planeParametrs[idBonus].num;
 			}
-			this.type_6_numText.transform.GetChild(0).GetComponent<Text>().text = num31 + "\n" + text7;
-			float num32 = (float)num31 * this.skillParametrs.planeParametrs[idBonus].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			float num33 = 0f;
+			this.type_6_numText.transform.GetChild(0).GetComponent<Text>().text = count + "\n" + countChange;
+			float damage = count * this.skillParametrs.planeParametrs[idBonus].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float nextDamage = 0f;
 			if (!this.updater.GetInfoBuy())
 			{
 				// The damage preview uses the count plus one, matching the "+1" shown above.
-				float num34 = num31 + 1;
-				num33 = num34 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+				nextDamage = (count + 1) * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			}
 			else
 			{
-				float num35 = num31;
-				num33 = num35 * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+				nextDamage = count * this.skillParametrs.planeParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.PlaneDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			}
-			string text8 = string.Empty;
-			if (num33 - num32 >= 0f)
+			string damageChange = string.Empty;
+			if (nextDamage - damage >= 0f)
 			{
-				text8 = "+" + ((float)((int)(100f * (num33 - num32))) / 100f).ToString();
+				damageChange = "+" + ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
 			else
 			{
-				float num36 = (float)((int)(100f * (num33 - num32))) / 100f;
-				text8 = num36.ToString();
+				damageChange = ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
-			this.type_6_damageText.transform.GetChild(0).GetComponent<Text>().text = num32 + "\n" + text8;
+			this.type_6_damageText.transform.GetChild(0).GetComponent<Text>().text = damage + "\n" + damageChange;
 			break;
 		}
 		case 7:
 		{
-			float num37 = PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1);
+			float damageBonus = PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1);
 			int id;
 			for (id = 0; PrefManager.HasPref(PrefManager.RocketBonus, 0, id + 1); id++)
 			{
 			}
-			int num38 = 0;
+			int count = 0;
 			// As in the other rocket cases, saved extra units are added to the table count.
 			if (PrefManager.HasPref(PrefManager.RocketBonus, 0, id))
 			{
-				num38 = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, id) + this.skillParametrs.rocketParametrs[id].num;
+				count = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, id) + this.skillParametrs.rocketParametrs[id].num;
 			}
 			else
 			{
-				num38 = this.skillParametrs.rocketParametrs[id].num;
+				count = this.skillParametrs.rocketParametrs[id].num;
 			}
-			float num39 = (float)num38 * this.skillParametrs.rocketParametrs[id].damage * (1f + num37 / 100f);
-			this.type_7_damageText.transform.GetChild(0).GetComponent<Text>().text = num39.ToString();
-			float num40 = this.skillParametrs.rocketParametrs[id].radius;
-			this.type_7_radiusText.transform.GetChild(0).GetComponent<Text>().text = num40.ToString();
-			float num41 = this.skillParametrs.rocketParametrs[id].attackTime;
-			this.type_7_timeReactionText.transform.GetChild(0).GetComponent<Text>().text = num41.ToString();
+			float damage = count * this.skillParametrs.rocketParametrs[id].damage * (1f + damageBonus / 100f);
+			this.type_7_damageText.transform.GetChild(0).GetComponent<Text>().text = damage.ToString();
+			this.type_7_radiusText.transform.GetChild(0).GetComponent<Text>().text = this.skillParametrs.rocketParametrs[id].radius.ToString();
+			this.type_7_timeReactionText.transform.GetChild(0).GetComponent<Text>().text = this.skillParametrs.rocketParametrs[id].attackTime.ToString();
 			this.needXpText.gameObject.SetActive(false);
 			break;
 		}
@@ -445,30 +428,28 @@ public class MagazineItemDescription : MonoBehaviour
 			for (id = 0; PrefManager.HasPref(PrefManager.RocketBonus, 0, id + 1); id++)
 			{
 			}
-			List<int> additionalBonus3 = this.updater.magazine.GetAdditionalBonus(this.updater);
-			int num42 = 0;
+			List<int> additionalBonus = this.updater.magazine.GetAdditionalBonus(this.updater);
+			int count = 0;
 			if (PrefManager.HasPref(PrefManager.RocketBonus, 0, id))
 			{
-				int intPref5 = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, id);
-				num42 = intPref5 + this.skillParametrs.rocketParametrs[id].num;
+				count = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, id) + this.skillParametrs.rocketParametrs[id].num;
 			}
 			else
 			{
-				num42 = this.skillParametrs.rocketParametrs[id].num;
+				count = this.skillParametrs.rocketParametrs[id].num;
 			}
-			float num43 = (float)num42 * this.skillParametrs.rocketParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			float num44 = (float)num42 * this.skillParametrs.rocketParametrs[id].damage * (1f + (float)(additionalBonus3[1] + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			string text9 = string.Empty;
-			if (num44 - num43 >= 0f)
+			float damage = count * this.skillParametrs.rocketParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float nextDamage = count * this.skillParametrs.rocketParametrs[id].damage * (1f + (additionalBonus[1] + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			string damageChange = string.Empty;
+			if (nextDamage - damage >= 0f)
 			{
-				text9 = "+" + ((float)((int)(100f * (num44 - num43))) / 100f).ToString();
+				damageChange = "+" + ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
 			else
 			{
-				float num45 = (float)((int)(100f * (num44 - num43))) / 100f;
-				text9 = num45.ToString();
+				damageChange = ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
-			this.type_8_damageText.transform.GetChild(0).GetComponent<Text>().text = num43 + "\n" + text9;
+			this.type_8_damageText.transform.GetChild(0).GetComponent<Text>().text = damage + "\n" + damageChange;
 			break;
 		}
 		case 9:
@@ -477,113 +458,104 @@ public class MagazineItemDescription : MonoBehaviour
 			for (id = 0; PrefManager.HasPref(PrefManager.RocketBonus, 0, id + 1); id++)
 			{
 			}
-			int num46 = 0;
+			int count = 0;
 			if (PrefManager.HasPref(PrefManager.RocketBonus, 0, id))
 			{
-				int intPref6 = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, id);
-				num46 = intPref6 + this.skillParametrs.rocketParametrs[id].num;
+				count = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, id) + this.skillParametrs.rocketParametrs[id].num;
 			}
 			else
 			{
-				num46 = this.skillParametrs.rocketParametrs[id].num;
+				count = this.skillParametrs.rocketParametrs[id].num;
 			}
-			int num47 = 0;
+			int nextCount = 0;
 			if (PrefManager.HasPref(PrefManager.RocketBonus, 0, this.updater.GetIdBonus()))
 			{
-				int intPref7 = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, this.updater.GetIdBonus());
-				num47 = intPref7 + this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].num;
+				nextCount = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, this.updater.GetIdBonus()) + this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].num;
 			}
 			else
 			{
-				num47 = this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].num;
+				nextCount = this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].num;
 			}
-			float num48 = (float)num46 * this.skillParametrs.rocketParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			float num49 = (float)num47 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			string text10 = string.Empty;
-			if (num49 - num48 >= 0f)
+			float damage = count * this.skillParametrs.rocketParametrs[id].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float nextDamage = nextCount * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			string damageChange = string.Empty;
+			if (nextDamage - damage >= 0f)
 			{
-				text10 = "+" + ((float)((int)(100f * (num49 - num48))) / 100f).ToString();
+				damageChange = "+" + ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
 			else
 			{
-				float num50 = (float)((int)(100f * (num49 - num48))) / 100f;
-				text10 = num50.ToString();
+				damageChange = ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
-			this.type_9_damageText.transform.GetChild(0).GetComponent<Text>().text = num48 + "\n" + text10;
-			float num51 = this.skillParametrs.rocketParametrs[id].radius;
-			float num52 = this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].radius;
-			string text11 = string.Empty;
-			if (num52 - num51 >= 0f)
+			this.type_9_damageText.transform.GetChild(0).GetComponent<Text>().text = damage + "\n" + damageChange;
+			float radius = this.skillParametrs.rocketParametrs[id].radius;
+			float nextRadius = this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].radius;
+			string radiusChange = string.Empty;
+			if (nextRadius - radius >= 0f)
 			{
-				text11 = "+" + ((float)((int)(100f * (num52 - num51))) / 100f).ToString();
+				radiusChange = "+" + ((int)(100f * (nextRadius - radius)) / 100f).ToString();
 			}
 			else
 			{
-				float num53 = (float)((int)(100f * (num52 - num51))) / 100f;
-				text11 = num53.ToString();
+				radiusChange = ((int)(100f * (nextRadius - radius)) / 100f).ToString();
 			}
-			this.type_9_radiusText.transform.GetChild(0).GetComponent<Text>().text = num51 + "\n" + text11;
-			float num54 = this.skillParametrs.rocketParametrs[id].attackTime;
-			float num55 = this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].attackTime;
-			string text12 = string.Empty;
-			if (num55 - num54 >= 0f)
+			this.type_9_radiusText.transform.GetChild(0).GetComponent<Text>().text = radius + "\n" + radiusChange;
+			float attackTime = this.skillParametrs.rocketParametrs[id].attackTime;
+			float nextAttackTime = this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].attackTime;
+			string attackTimeChange = string.Empty;
+			if (nextAttackTime - attackTime >= 0f)
 			{
-				text12 = "+" + ((float)((int)(100f * (num55 - num54))) / 100f).ToString();
+				attackTimeChange = "+" + ((int)(100f * (nextAttackTime - attackTime)) / 100f).ToString();
 			}
 			else
 			{
-				float num56 = (float)((int)(100f * (num55 - num54))) / 100f;
-				text12 = num56.ToString();
+				attackTimeChange = ((int)(100f * (nextAttackTime - attackTime)) / 100f).ToString();
 			}
-			this.type_9_timeReactionText.transform.GetChild(0).GetComponent<Text>().text = num54 + "\n" + text12;
+			this.type_9_timeReactionText.transform.GetChild(0).GetComponent<Text>().text = attackTime + "\n" + attackTimeChange;
 			break;
 		}
 		case 10:
 		{
-			int idBonus2 = this.updater.GetIdBonus();
-			string text13 = string.Empty;
+			int idBonus = this.updater.GetIdBonus();
+			string countChange = string.Empty;
 			if (!this.updater.GetInfoBuy())
 			{
-				text13 = "+1";
+				countChange = "+1";
 			}
 			else
 			{
-				text13 = "0";
+				countChange = "0";
 			}
-			int num57 = 0;
-			if (PrefManager.HasPref(PrefManager.RocketBonus, 0, idBonus2))
+			int count = 0;
+			if (PrefManager.HasPref(PrefManager.RocketBonus, 0, idBonus))
 			{
-				int intPref8 = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, idBonus2);
-				num57 = intPref8 + this.skillParametrs.rocketParametrs[idBonus2].num;
+				count = PrefManager.GetIntPref(PrefManager.RocketBonus, 0, idBonus) + this.skillParametrs.rocketParametrs[idBonus].num;
 			}
 			else
 			{
-				num57 = this.skillParametrs.rocketParametrs[idBonus2].num;
+				count = this.skillParametrs.rocketParametrs[idBonus].num;
 			}
-			this.type_10_numText.transform.GetChild(0).GetComponent<Text>().text = num57 + "\n" + text13;
-			float num58 = (float)num57 * this.skillParametrs.rocketParametrs[idBonus2].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
-			float num59 = 0f;
+			this.type_10_numText.transform.GetChild(0).GetComponent<Text>().text = count + "\n" + countChange;
+			float damage = count * this.skillParametrs.rocketParametrs[idBonus].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+			float nextDamage = 0f;
 			if (!this.updater.GetInfoBuy())
 			{
-				float num60 = num57 + 1;
-				num59 = num60 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+				nextDamage = (count + 1) * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			}
 			else
 			{
-				float num61 = num57;
-				num59 = num61 * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
+				nextDamage = count * this.skillParametrs.rocketParametrs[this.updater.GetIdBonus()].damage * (1f + (PrefManager.GetIntPref(PrefManager.RocketDamageBonus, this.towerId) + PrefManager.GetIntPref(PrefManager.PlayerBonus, 1)) / 100f);
 			}
-			string text14 = string.Empty;
-			if (num59 - num58 >= 0f)
+			string damageChange = string.Empty;
+			if (nextDamage - damage >= 0f)
 			{
-				text14 = "+" + ((float)((int)(100f * (num59 - num58))) / 100f).ToString();
+				damageChange = "+" + ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
 			else
 			{
-				float num62 = (float)((int)(100f * (num59 - num58))) / 100f;
-				text14 = num62.ToString();
+				damageChange = ((int)(100f * (nextDamage - damage)) / 100f).ToString();
 			}
-			this.type_10_damageText.transform.GetChild(0).GetComponent<Text>().text = num58 + "\n" + text14;
+			this.type_10_damageText.transform.GetChild(0).GetComponent<Text>().text = damage + "\n" + damageChange;
 			break;
 		}
 		case 11:
@@ -607,45 +579,43 @@ public class MagazineItemDescription : MonoBehaviour
 			break;
 		case 15:
 		{
-			List<int> additionalBonus4 = this.updater.magazine.GetAdditionalBonus(this.updater);
-			float floatPref2 = PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
-			float floatPref3 = PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
-			float num63 = additionalBonus4[2];
-			float num64 = additionalBonus4[1];
-			string text15 = string.Empty;
+			List<int> additionalBonus = this.updater.magazine.GetAdditionalBonus(this.updater);
+			float skillSpeed = PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
+			float skillDamage = PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
+			float nextSpeed = additionalBonus[2];
+			float nextDamage = additionalBonus[1];
+			string damageChange = string.Empty;
 			// Both values are percent points, so the change is a simple subtraction. For example,
 			// a next bonus of 25 against a current 20 shows "+5%".
-			if (num64 - floatPref3 >= 0f)
+			if (nextDamage - skillDamage >= 0f)
 			{
-				float num65 = num64 - floatPref3;
-				text15 = "+" + num65.ToString() + "%";
+				damageChange = "+" + (nextDamage - skillDamage).ToString() + "%";
 			}
 			else
 			{
-				float num66 = num64 - floatPref3;
-				text15 = num66.ToString() + "%";
+				damageChange = (nextDamage - skillDamage).ToString() + "%";
 			}
-			string text16 = string.Empty;
-			if (num63 - floatPref2 >= 0f)
+			string speedChange = string.Empty;
+			if (nextSpeed - skillSpeed >= 0f)
 			{
-				text16 = "+" + (num63 - floatPref2).ToString() + "%";
+				speedChange = "+" + (nextSpeed - skillSpeed).ToString() + "%";
 			}
 			else
 			{
-				text16 = (num63 - floatPref2).ToString() + "%";
+				speedChange = (nextSpeed - skillSpeed).ToString() + "%";
 			}
-			this.type_bs_damageText.transform.GetChild(0).GetComponent<Text>().text = floatPref3 + "%" + "\n" + text15;
-			this.type_bs_asText.transform.GetChild(0).GetComponent<Text>().text = floatPref2 + "%" + "\n" + text16;
+			this.type_bs_damageText.transform.GetChild(0).GetComponent<Text>().text = skillDamage + "%" + "\n" + damageChange;
+			this.type_bs_asText.transform.GetChild(0).GetComponent<Text>().text = skillSpeed + "%" + "\n" + speedChange;
 			break;
 		}
 		case 16:
 		{
-			float floatPref = PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
-			float floatPref4 = PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
+			float skillDamage = PrefManager.GetIntPref(PrefManager.BonusSkillDamage);
+			float skillSpeed = PrefManager.GetIntPref(PrefManager.BonusSkillSpeed);
 			// The skill bonuses are shown as raw saved values, with no base value and no percent
 			// sign.
-			this.type_bs_ch_damageText.transform.GetChild(0).GetComponent<Text>().text = floatPref.ToString();
-			this.type_bs_ch_asText.transform.GetChild(0).GetComponent<Text>().text = floatPref4.ToString();
+			this.type_bs_ch_damageText.transform.GetChild(0).GetComponent<Text>().text = skillDamage.ToString();
+			this.type_bs_ch_asText.transform.GetChild(0).GetComponent<Text>().text = skillSpeed.ToString();
 			break;
 		}
 		}
