@@ -156,12 +156,10 @@ public class GunIcoController2_0 : MonoBehaviour
 		this.type = type;
 		this.subType = subType;
 		cashTransform = base.transform;
-		Transform transform = radiusSr.transform;
 		interfaceAnimation = GameObject.Find("Interface Camera/Canvas").GetComponent<Animator>();
 		moneyColorAnimator = GameObject.Find("Interface Camera/Canvas/Panel_up/Stats_bg/Money/Num").GetComponent<Animator>();
 		if (type == 0)
 		{
-			Transform transform2 = boundSr.transform;
 			cashTransform.parent = GameObject.Find("gun_ico").transform;
 			this.subType = subType;
 			gun.GetComponent<SpriteRenderer>().sprite = sprite;
@@ -176,46 +174,44 @@ public class GunIcoController2_0 : MonoBehaviour
 			gun.transform.localScale = tower_controller.TOWER_SCALE_VECTOR;
 			GetComponent<CircleCollider2D>().radius *= tower_controller.TOWER_SCALE_VECTOR.x;
 			rBoundTower = GetComponent<CircleCollider2D>().radius;
-			float num = level_loader.towerParametrs[subType][0].radius / radiusSr.bounds.size.x * 2f * tower_controller.TOWER_SCALE_VECTOR.x;
-			radiusSr.transform.localScale = new Vector3(num, num, 1f);
-			num = 1.05f * GetComponent<CircleCollider2D>().radius / boundSr.bounds.size.x * 2f;
-			boundSr.transform.localScale = new Vector3(num, num, 1f);
+			float scale = level_loader.towerParametrs[subType][0].radius / radiusSr.bounds.size.x * 2f * tower_controller.TOWER_SCALE_VECTOR.x;
+			radiusSr.transform.localScale = new Vector3(scale, scale, 1f);
+			scale = 1.05f * GetComponent<CircleCollider2D>().radius / boundSr.bounds.size.x * 2f;
+			boundSr.transform.localScale = new Vector3(scale, scale, 1f);
 			if (subType == 7)
 			{
 				unRadiusSr.gameObject.SetActive(true);
-				float num2 = unRadiusSr.bounds.size.x;
 				// 408/290 is applied on top of the range scale for subType 7 only.
-				num = tower7_controller.unRadiusValue / num2 * 2f * tower_controller.TOWER_SCALE_VECTOR.x * 408f / 290f;
-				unRadiusSr.transform.localScale = new Vector3(num, num, 1f);
+				scale = tower7_controller.unRadiusValue / unRadiusSr.bounds.size.x * 2f * tower_controller.TOWER_SCALE_VECTOR.x * 408f / 290f;
+				unRadiusSr.transform.localScale = new Vector3(scale, scale, 1f);
 			}
 			levelNet = GameObject.Find("level/sObj/net").GetComponent<Animator>();
-			GameObject gameObject = GameObject.Find("level/sObj/TargetLesson");
-			if (gameObject != null)
+			GameObject targetLesson = GameObject.Find("level/sObj/TargetLesson");
+			if (targetLesson != null)
 			{
-				levelNetLesson = gameObject.GetComponent<Animator>();
+				levelNetLesson = targetLesson.GetComponent<Animator>();
 				handAdviceSetupTower = GameObject.Find("Interface Camera/Canvas/Panel_down/Gun_buttons/Tower_Button_0/Hand");
 			}
 		}
 		if (type == 1)
 		{
-			Transform transform3 = boundSr.transform;
 			cashTransform.parent = GameObject.Find("gun_ico").transform;
 			gun.GetComponent<SpriteRenderer>().sprite = sprite;
-			transform3.gameObject.SetActive(false);
-			float num3 = level_loader.bombParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
-			radiusSr.transform.localScale = new Vector3(num3, num3, 1f);
+			boundSr.gameObject.SetActive(false);
+			float scale = level_loader.bombParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
+			radiusSr.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 		if (type == 2)
 		{
 			cashTransform.parent = GameObject.Find("aim_air_ico").transform;
-			float num4 = level_loader.planeParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
-			radiusSr.transform.localScale = new Vector3(num4, num4, 1f);
+			float scale = level_loader.planeParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
+			radiusSr.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 		if (type == 3)
 		{
 			cashTransform.parent = GameObject.Find("aim_bomb_help_ico").transform;
-			float num5 = level_loader.bombHelpParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
-			radiusSr.transform.localScale = new Vector3(num5, num5, 1f);
+			float scale = level_loader.bombHelpParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
+			radiusSr.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 	}
 
@@ -229,12 +225,10 @@ public class GunIcoController2_0 : MonoBehaviour
 		this.subType = subType;
 		this.button_gun = button_gun;
 		cashTransform = base.transform;
-		Transform transform = radiusSr.transform;
 		moneyColorAnimator = GameObject.Find("Interface Camera/Canvas/Panel_up/Stats_bg/Money/Num").GetComponent<Animator>();
 		interfaceAnimation = GameObject.Find("Interface Camera/Canvas").GetComponent<Animator>();
 		if (type == 0)
 		{
-			Transform transform2 = boundSr.transform;
 			cashTransform.parent = GameObject.Find("gun_ico").transform;
 			this.subType = subType;
 			gun.GetComponent<SpriteRenderer>().sprite = sprite;
@@ -249,38 +243,37 @@ public class GunIcoController2_0 : MonoBehaviour
 			// This overload pads the tower's bound by 10% instead of using TOWER_SCALE_VECTOR.
 			GetComponent<CircleCollider2D>().radius *= 1.1f;
 			rBoundTower = GetComponent<CircleCollider2D>().radius;
-			float num = level_loader.towerParametrs[subType][0].radius / radiusSr.bounds.size.x * 2f;
-			radiusSr.transform.localScale = new Vector3(num, num, 1f);
-			num = GetComponent<CircleCollider2D>().radius / boundSr.bounds.size.x * 2f;
-			boundSr.transform.localScale = new Vector3(num, num, 1f);
+			float scale = level_loader.towerParametrs[subType][0].radius / radiusSr.bounds.size.x * 2f;
+			radiusSr.transform.localScale = new Vector3(scale, scale, 1f);
+			scale = GetComponent<CircleCollider2D>().radius / boundSr.bounds.size.x * 2f;
+			boundSr.transform.localScale = new Vector3(scale, scale, 1f);
 			levelNet = GameObject.Find("level/sObj/net").GetComponent<Animator>();
-			GameObject gameObject = GameObject.Find("level/sObj/TargetLesson");
-			if (gameObject != null)
+			GameObject targetLesson = GameObject.Find("level/sObj/TargetLesson");
+			if (targetLesson != null)
 			{
-				levelNetLesson = gameObject.GetComponent<Animator>();
+				levelNetLesson = targetLesson.GetComponent<Animator>();
 				handAdviceSetupTower = GameObject.Find("Interface Camera/Canvas/Panel_down/Gun_buttons/Tower_Button_0/Hand");
 			}
 		}
 		if (type == 1)
 		{
-			Transform transform3 = boundSr.transform;
 			cashTransform.parent = GameObject.Find("gun_ico").transform;
 			gun.GetComponent<SpriteRenderer>().sprite = sprite;
-			transform3.gameObject.SetActive(false);
-			float num2 = level_loader.bombParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
-			radiusSr.transform.localScale = new Vector3(num2, num2, 1f);
+			boundSr.gameObject.SetActive(false);
+			float scale = level_loader.bombParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
+			radiusSr.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 		if (type == 2)
 		{
 			cashTransform.parent = GameObject.Find("aim_air_ico").transform;
-			float num3 = level_loader.planeParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
-			radiusSr.transform.localScale = new Vector3(num3, num3, 1f);
+			float scale = level_loader.planeParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
+			radiusSr.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 		if (type == 3)
 		{
 			cashTransform.parent = GameObject.Find("aim_bomb_help_ico").transform;
-			float num4 = level_loader.bombHelpParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
-			radiusSr.transform.localScale = new Vector3(num4, num4, 1f);
+			float scale = level_loader.bombHelpParametrs[subType].radius / radiusSr.bounds.size.x * 2f;
+			radiusSr.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 	}
 
@@ -419,8 +412,7 @@ public class GunIcoController2_0 : MonoBehaviour
 				else
 				{
 					radiusSr.color = wrongPosColor;
-					gun_parametrs gun_parametrs = level_loader.bombParametrs[subType];
-					if (gun_parametrs.price > interface_controller.money)
+					if (level_loader.bombParametrs[subType].price > interface_controller.money)
 					{
 						moneyColorAnimator.SetBool("show", true);
 					}
@@ -501,17 +493,17 @@ public class GunIcoController2_0 : MonoBehaviour
 			onEnter = false;
 			if (type == 0)
 			{
-				for (int l = 0; l < level_factory.towers.childCount; l++)
+				for (int i = 0; i < level_factory.towers.childCount; i++)
 				{
-					for (int m = 0; m < level_factory.towers.GetChild(l).childCount; m++)
+					for (int j = 0; j < level_factory.towers.GetChild(i).childCount; j++)
 					{
-						for (int n = 0; n < level_factory.towers.GetChild(l).GetChild(m).childCount; n++)
+						for (int k = 0; k < level_factory.towers.GetChild(i).GetChild(j).childCount; k++)
 						{
-							if (level_factory.towers.GetChild(l).GetChild(m).GetChild(n)
+							if (level_factory.towers.GetChild(i).GetChild(j).GetChild(k)
 								.gameObject.activeSelf)
 							{
-								level_factory.towers.GetChild(l).GetChild(m)
-									.GetChild(n)
+								level_factory.towers.GetChild(i).GetChild(j)
+									.GetChild(k)
 									.GetComponent<tower_controller>()
 									.visibleBound(false);
 							}
@@ -543,8 +535,8 @@ public class GunIcoController2_0 : MonoBehaviour
 					Transform child = level_factory.towers.GetChild(i).GetChild(j).GetChild(k);
 					if (child.gameObject.activeSelf)
 					{
-						float num = rBoundTower + child.GetComponent<tower_controller>().getBoundR();
-						if (Mathf.Abs(cashTransform.position.x - child.position.x) < num && Mathf.Abs(cashTransform.position.y - child.position.y) < num && Vector2.Distance(new Vector2(cashTransform.position.x, cashTransform.position.y), new Vector2(child.position.x, child.position.y)) <= num)
+						float minDistance = rBoundTower + child.GetComponent<tower_controller>().getBoundR();
+						if (Mathf.Abs(cashTransform.position.x - child.position.x) < minDistance && Mathf.Abs(cashTransform.position.y - child.position.y) < minDistance && Vector2.Distance(new Vector2(cashTransform.position.x, cashTransform.position.y), new Vector2(child.position.x, child.position.y)) <= minDistance)
 						{
 							onEnterTower = true;
 							return;

@@ -98,7 +98,7 @@ public class camera_controller : MonoBehaviour
 		currentCamera = Camera.main;
 		cashTransform = base.transform;
 		level = GameObject.Find("level").transform.Find("bg").GetComponent<SpriteRenderer>();
-		aspectRatio = (float)Screen.width / (float)Screen.height;
+		aspectRatio = (float)Screen.width / Screen.height;
 		// Max zoom is the largest orthographic size that stays inside the background: limited by
 		// height when the level is wider than the screen, otherwise by width divided by aspect.
 		if (level.bounds.size.x / level.bounds.size.y >= aspectRatio)
@@ -129,14 +129,14 @@ public class camera_controller : MonoBehaviour
 		fps = 3600;
 		// Scales pinch distance to a 1280-pixel-wide reference, so zoom speed feels the same on
 		// any screen width; on 640 wide the factor is 2.
-		curWidthToNormal = 1280f / (float)Screen.width;
+		curWidthToNormal = 1280f / Screen.width;
 		zoomTo = Vector3.zero;
 		// Pan limits are half the level minus half the visible area, symmetric around the origin,
 		// which assumes the background is centred at zero.
 		maxXright = level.bounds.size.x / 2f - currentCamera.orthographicSize * aspectRatio;
-		maxXleft = 0f - maxXright;
+		maxXleft = -maxXright;
 		maxYright = level.bounds.size.y / 2f - currentCamera.orthographicSize;
-		maxYleft = 0f - maxYright;
+		maxYleft = -maxYright;
 		Vector3 position = cashTransform.position;
 		position.x = Mathf.Clamp(position.x, maxXleft, maxXright);
 		position.y = Mathf.Clamp(position.y, maxYleft, maxYright);
@@ -169,18 +169,17 @@ public class camera_controller : MonoBehaviour
 		if (currentFps <= startFps+5)
 		{
 			currentFps = Mathf.Clamp(currentFps, fps_Controller.GetMinFPS(), startFps + 5);
-			int num = startFps;
-			num = currentFps - 5;
-			num = Mathf.Clamp(num, fps_Controller.GetSaveMinFPS(), startFps + 5);
+			int lagFps = currentFps - 5;
+			lagFps = Mathf.Clamp(lagFps, fps_Controller.GetSaveMinFPS(), startFps + 5);
 			// Threshold is one frame at five below current, scaled by normal over current; the
 			// division is integer when GetNormalFPS returns an int. With target 60, current 55 and
-			// normal 60: num 50, 60/55 = 1, so 0.02 seconds.
-			minFPStoLagDeltaTimeScale1 = 1f / (float)num * (fps_Controller.GetNormalFPS() / currentFps);
-			num = currentFps - 8;
-			num = Mathf.Clamp(num, fps_Controller.GetSaveMinFPS(), startFps + 5);
+			// normal 60: lagFps 50, 60/55 = 1, so 0.02 seconds.
+			minFPStoLagDeltaTimeScale1 = 1f / lagFps * (fps_Controller.GetNormalFPS() / currentFps);
+			lagFps = currentFps - 8;
+			lagFps = Mathf.Clamp(lagFps, fps_Controller.GetSaveMinFPS(), startFps + 5);
 			// Same as above with an 8 frame margin for double speed, which is compared against
 			// unscaled frame time.
-			minFPStoLagDeltaTimeScale2 = 1f / (float)num * (fps_Controller.GetNormalFPS() / currentFps);
+			minFPStoLagDeltaTimeScale2 = 1f / lagFps * (fps_Controller.GetNormalFPS() / currentFps);
 			maxTimeToLag = 8f;
 
 			// Starting at half the window means 4 seconds of lag lower the frame rate and about
@@ -246,13 +245,13 @@ public class camera_controller : MonoBehaviour
 		Time.timeScale = timeScale;
 		if (timeScale == 0f)
 		{
-			Time.fixedDeltaTime = 1f / (float)fps_Controller.GetTargetFPS() * (60f / (float)fps_Controller.GetTargetFPS());
-			Time.maximumDeltaTime = 1f / (float)fps_Controller.GetMinFPS() * (60f / (float)fps_Controller.GetTargetFPS());
+			Time.fixedDeltaTime = 1f / fps_Controller.GetTargetFPS() * (60f / fps_Controller.GetTargetFPS());
+			Time.maximumDeltaTime = 1f / fps_Controller.GetMinFPS() * (60f / fps_Controller.GetTargetFPS());
 		}
 		else
 		{
-			Time.fixedDeltaTime = 1f / ((float)fps_Controller.GetTargetFPS() * timeScale) * (60f / (float)fps_Controller.GetTargetFPS());
-			Time.maximumDeltaTime = 1f / ((float)fps_Controller.GetMinFPS() * timeScale) * (60f / (float)fps_Controller.GetTargetFPS());
+			Time.fixedDeltaTime = 1f / (fps_Controller.GetTargetFPS() * timeScale) * (60f / fps_Controller.GetTargetFPS());
+			Time.maximumDeltaTime = 1f / (fps_Controller.GetMinFPS() * timeScale) * (60f / fps_Controller.GetTargetFPS());
 		}
 	}
 
@@ -282,20 +281,20 @@ public class camera_controller : MonoBehaviour
 	public static void FocusToPosition(Vector3 pos)
 	{
 		tempCameraToFocusPosition = cashTransform.position;
-		Vector2 vector = cashTransform.position - pos;
-		Vector2 vector2 = new Vector2(currentCamera.orthographicSize * aspectRatio, currentCamera.orthographicSize);
-		float num = vector2.x - Mathf.Abs(vector.x);
-		float num2 = vector2.y - Mathf.Abs(vector.y);
-		if (num < sizeTowerInterface.x)
+		Vector2 offset = cashTransform.position - pos;
+		Vector2 halfView = new Vector2(currentCamera.orthographicSize * aspectRatio, currentCamera.orthographicSize);
+		float marginX = halfView.x - Mathf.Abs(offset.x);
+		float marginY = halfView.y - Mathf.Abs(offset.y);
+		if (marginX < sizeTowerInterface.x)
 		{
 			// Moves away from the side the point is nearest; with half width 640 and the point 500
 			// right of centre, the margin is 140, so the camera shifts 160 toward the point.
-			tempCameraToFocusPosition.x += (0f - Mathf.Sign(vector.x)) * (sizeTowerInterface.x - vector2.x + Mathf.Abs(vector.x));
+			tempCameraToFocusPosition.x += -Mathf.Sign(offset.x) * (sizeTowerInterface.x - halfView.x + Mathf.Abs(offset.x));
 			isHasFocus = true;
 		}
-		if (num2 < sizeTowerInterface.y)
+		if (marginY < sizeTowerInterface.y)
 		{
-			tempCameraToFocusPosition.y += (0f - Mathf.Sign(vector.y)) * (sizeTowerInterface.y - vector2.y + Mathf.Abs(vector.y));
+			tempCameraToFocusPosition.y += -Mathf.Sign(offset.y) * (sizeTowerInterface.y - halfView.y + Mathf.Abs(offset.y));
 			isHasFocus = true;
 		}
 	}
@@ -326,14 +325,13 @@ public class camera_controller : MonoBehaviour
 		{
 			Touch touch = Input.GetTouch(0);
 			Touch touch2 = Input.GetTouch(1);
-			// Previous finger positions come from subtracting this frame's delta, so num is the
-			// shrink in pinch distance; pinching out gives a negative value and zooms in.
-			Vector2 vector = touch.position - touch.deltaPosition;
-			Vector2 vector2 = touch2.position - touch2.deltaPosition;
-			Vector2 vector3 = vector - vector2;
-			float magnitude = vector3.magnitude;
-			float magnitude2 = (touch.position - touch2.position).magnitude;
-			float num = magnitude - magnitude2;
+			// Previous finger positions come from subtracting this frame's delta, so pinchShrink is
+			// the shrink in pinch distance; pinching out gives a negative value and zooms in.
+			Vector2 touchPrevPos = touch.position - touch.deltaPosition;
+			Vector2 touch2PrevPos = touch2.position - touch2.deltaPosition;
+			float prevDistance = (touchPrevPos - touch2PrevPos).magnitude;
+			float distance = (touch.position - touch2.position).magnitude;
+			float pinchShrink = prevDistance - distance;
 			// The zoom anchor is captured once per pinch and reset when the pinch ends.
 			if (zoomTo == Vector3.zero)
 			{
@@ -344,17 +342,17 @@ public class camera_controller : MonoBehaviour
 				// At minimum size no more zoom happens, so the anchor correction is skipped.
 				if (currentCamera.orthographicSize != ortoSizeMin)
 				{
-					cashTransform.position = Vector3.MoveTowards(cashTransform.position, -currentCamera.ScreenToWorldPoint(Input.mousePosition) + cashTransform.position + zoomTo, (float)fps * Time.deltaTime);
+					cashTransform.position = Vector3.MoveTowards(cashTransform.position, -currentCamera.ScreenToWorldPoint(Input.mousePosition) + cashTransform.position + zoomTo, fps * Time.deltaTime);
 				}
 			}
-			currentCamera.orthographicSize += curWidthToNormal * num * speedZoom * Time.deltaTime;
+			currentCamera.orthographicSize += curWidthToNormal * pinchShrink * speedZoom * Time.deltaTime;
 			currentCamera.orthographicSize = Mathf.Max(currentCamera.orthographicSize, ortoSizeMin);
 			currentCamera.orthographicSize = Mathf.Min(currentCamera.orthographicSize, ortoSizeMax);
 			// Limits shrink as the view grows, so they are recomputed after every zoom change.
 			maxXright = level.bounds.size.x / 2f - currentCamera.orthographicSize * aspectRatio;
-			maxXleft = 0f - maxXright;
+			maxXleft = -maxXright;
 			maxYright = level.bounds.size.y / 2f - currentCamera.orthographicSize;
-			maxYleft = 0f - maxYright;
+			maxYleft = -maxYright;
 			Vector3 position = cashTransform.position;
 			position.x = Mathf.Clamp(position.x, maxXleft, maxXright);
 			cashTransform.position = position;
@@ -396,7 +394,7 @@ public class camera_controller : MonoBehaviour
 		if (isPress && Input.GetTouch(0).phase == TouchPhase.Moved)
 		{
 			// Moves so the world point under the finger stays where the drag began.
-			cashTransform.position = Vector3.MoveTowards(cashTransform.position, -currentCamera.ScreenToWorldPoint(Input.GetTouch(0).position) + cashTransform.position + dragOrigin, (float)fps * Time.deltaTime);
+			cashTransform.position = Vector3.MoveTowards(cashTransform.position, -currentCamera.ScreenToWorldPoint(Input.GetTouch(0).position) + cashTransform.position + dragOrigin, fps * Time.deltaTime);
 			Vector3 position = cashTransform.position;
 			position.x = Mathf.Clamp(position.x, maxXleft, maxXright);
 			cashTransform.position = position;
