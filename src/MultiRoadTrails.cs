@@ -273,11 +273,11 @@ public class MultiRoadTrails : MonoBehaviour
                     multiRoadTrail.Add(new List<Vector3>());
                     // Only road x's checkpoints are used, so the merged trail follows the first
                     // road of the pair; the checkpoint markers are hidden once read.
-                    Transform chekpoitns = t.GetChild((int) ground_id1roads_id2roads[i].x);
-                    for (int j = 0; j < chekpoitns.childCount; j++)
+                    Transform checkpoints = t.GetChild((int) ground_id1roads_id2roads[i].x);
+                    for (int j = 0; j < checkpoints.childCount; j++)
                     {
-                        multiRoadTrail[i].Add(chekpoitns.GetChild(j).position);
-                        chekpoitns.GetChild(j).gameObject.SetActive(false);
+                        multiRoadTrail[i].Add(checkpoints.GetChild(j).position);
+                        checkpoints.GetChild(j).gameObject.SetActive(false);
                     }
                 }
             }
@@ -293,11 +293,11 @@ public class MultiRoadTrails : MonoBehaviour
                 for (int i = 0; i < air_id1roads_id2roads.Count; i++)
                 {
                     multiAirRoadTrail.Add(new List<Vector3>());
-                    Transform chekpoitns = t.GetChild((int) air_id1roads_id2roads[i].x);
-                    for (int j = 0; j < chekpoitns.childCount; j++)
+                    Transform checkpoints = t.GetChild((int) air_id1roads_id2roads[i].x);
+                    for (int j = 0; j < checkpoints.childCount; j++)
                     {
-                        multiAirRoadTrail[i].Add(chekpoitns.GetChild(j).position);
-                        chekpoitns.GetChild(j).gameObject.SetActive(false);
+                        multiAirRoadTrail[i].Add(checkpoints.GetChild(j).position);
+                        checkpoints.GetChild(j).gameObject.SetActive(false);
                     }
                 }
             }
@@ -313,11 +313,11 @@ public class MultiRoadTrails : MonoBehaviour
                 for (int i = 0; i < ship_id1roads_id2roads.Count; i++)
                 {
                     multiShipRoadTrail.Add(new List<Vector3>());
-                    Transform chekpoitns = t.GetChild((int) ship_id1roads_id2roads[i].x);
-                    for (int j = 0; j < chekpoitns.childCount; j++)
+                    Transform checkpoints = t.GetChild((int) ship_id1roads_id2roads[i].x);
+                    for (int j = 0; j < checkpoints.childCount; j++)
                     {
-                        multiShipRoadTrail[i].Add(chekpoitns.GetChild(j).position);
-                        chekpoitns.GetChild(j).gameObject.SetActive(false);
+                        multiShipRoadTrail[i].Add(checkpoints.GetChild(j).position);
+                        checkpoints.GetChild(j).gameObject.SetActive(false);
                     }
                 }
             }

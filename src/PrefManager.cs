@@ -215,28 +215,28 @@ public class PrefManager : MonoBehaviour {
     /// matching type.
     /// </summary>
     public static void SetPref(string name, int arg, int value) {
-        string name2 = name + "_" + arg;
-        PlayerPrefs.SetInt(name2, value);
+        string key = name + "_" + arg;
+        PlayerPrefs.SetInt(key, value);
     }
     public static void SetPref(string name, int arg, float value) {
-        string name2 = name + "_" + arg;
-        PlayerPrefs.SetFloat(name2, value);
+        string key = name + "_" + arg;
+        PlayerPrefs.SetFloat(key, value);
     }
     public static void SetPref(string name, int arg1, int arg2, int value) {
-        string name2 = name + "_" + arg1 + "_" + arg2;
-        PlayerPrefs.SetInt(name2, value);
+        string key = name + "_" + arg1 + "_" + arg2;
+        PlayerPrefs.SetInt(key, value);
     }
     public static void SetPref(string name, int arg1, int arg2, int arg3, int value) {
-        string name2 = name + "_" + arg1 + "_" + arg2 + "_" + arg3;
-        PlayerPrefs.SetInt(name2, value);
+        string key = name + "_" + arg1 + "_" + arg2 + "_" + arg3;
+        PlayerPrefs.SetInt(key, value);
     }
     public static void SetPref(string name, int arg1, int arg2, float value) {
-        string name2 = name + "_" + arg1 + "_" + arg2;
-        PlayerPrefs.SetFloat(name2, value);
+        string key = name + "_" + arg1 + "_" + arg2;
+        PlayerPrefs.SetFloat(key, value);
     }
     public static void SetPref(string name, int arg1, int arg2, int arg3, float value) {
-        string name2 = name + "_" + arg1 + "_" + arg2 + "_" + arg3;
-        PlayerPrefs.SetFloat(name2, value);
+        string key = name + "_" + arg1 + "_" + arg2 + "_" + arg3;
+        PlayerPrefs.SetFloat(key, value);
     }
 
 }

@@ -24,21 +24,21 @@ public class ReverseText : MonoBehaviour
 			base.GetComponent<RectTransform>().localScale = reverceVector;
 			for (int i = 0; i < base.transform.childCount; i++)
 			{
-				TMPro.TextMeshProUGUI component = base.transform.GetChild(i).GetComponent<TMPro.TextMeshProUGUI>();
-				if (component != null)
+				TMPro.TextMeshProUGUI childText = base.transform.GetChild(i).GetComponent<TMPro.TextMeshProUGUI>();
+				if (childText != null)
 				{
-					component.GetComponent<RectTransform>().localScale = reverceVector;
+					childText.GetComponent<RectTransform>().localScale = reverceVector;
 					// Text already marked right-to-left keeps its alignment; only plain left or
 					// right alignment is swapped.
-					if (!component.isRightToLeftText)
+					if (!childText.isRightToLeftText)
 					{
-						if (component.alignment == TMPro.TextAlignmentOptions.Left)
+						if (childText.alignment == TMPro.TextAlignmentOptions.Left)
 						{
-							component.alignment = TMPro.TextAlignmentOptions.Right;
+							childText.alignment = TMPro.TextAlignmentOptions.Right;
 						}
-						else if (component.alignment == TMPro.TextAlignmentOptions.Right)
+						else if (childText.alignment == TMPro.TextAlignmentOptions.Right)
 						{
-							component.alignment = TMPro.TextAlignmentOptions.Left;
+							childText.alignment = TMPro.TextAlignmentOptions.Left;
 						}
 					}
 				}

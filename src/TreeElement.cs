@@ -330,15 +330,15 @@ public class TreeElement : MonoBehaviour {
                         {
                             if(ability == tower_controller.Bonuses.Addition)
                             {
-                                int yy = PrefManager.GetIntPref(PrefManager.PlaneBonus, idMagazine, idBonus);
-                                PrefManager.SetPref(PrefManager.PlaneBonus, idMagazine, idBonus, yy + 1);
+                                int boughtCount = PrefManager.GetIntPref(PrefManager.PlaneBonus, idMagazine, idBonus);
+                                PrefManager.SetPref(PrefManager.PlaneBonus, idMagazine, idBonus, boughtCount + 1);
 
-                                if (bonus < yy + 2)
+                                if (bonus < boughtCount + 2)
                                 {
                                     isBuy = true;
                                     isChoose = true;
                                 }
-                                bonusCountText.text = "+" + (yy + 1).ToString();
+                                bonusCountText.text = "+" + (boughtCount + 1).ToString();
                             }
 
                             if (ability == tower_controller.Bonuses.Damage)
@@ -353,16 +353,16 @@ public class TreeElement : MonoBehaviour {
                         {
                             if (ability == tower_controller.Bonuses.Addition)
                             {
-                                int yy = PrefManager.GetIntPref(PrefManager.RocketBonus, idMagazine, idBonus);
-                                PrefManager.SetPref(PrefManager.RocketBonus, idMagazine, idBonus, yy + 1);
+                                int boughtCount = PrefManager.GetIntPref(PrefManager.RocketBonus, idMagazine, idBonus);
+                                PrefManager.SetPref(PrefManager.RocketBonus, idMagazine, idBonus, boughtCount + 1);
 
-                                if (bonus < yy + 2)
+                                if (bonus < boughtCount + 2)
                                 {
                                     isBuy = true;
                                     isChoose = true;
                                 }
 
-                                bonusCountText.text = "+" + (yy + 1).ToString();
+                                bonusCountText.text = "+" + (boughtCount + 1).ToString();
                             }
 
                             if (ability == tower_controller.Bonuses.Damage)
@@ -536,10 +536,10 @@ public class TreeElement : MonoBehaviour {
                     // Uses the same rule as Buy: the node is fully bought when the stored count is
                     // at least bonus. For example, with bonus 2 and a stored count of 2, 2 < 3, so
                     // it is bought.
-                    int xx = PrefManager.GetIntPref(PrefManager.PlaneBonus, idMagazine, idBonus);
-                    bonusCountText.text = "+" + xx;
+                    int boughtCount = PrefManager.GetIntPref(PrefManager.PlaneBonus, idMagazine, idBonus);
+                    bonusCountText.text = "+" + boughtCount;
 
-                    if (bonus < xx + 1)
+                    if (bonus < boughtCount + 1)
                     {
                         isBuy = true;
                         isChoose = true;
@@ -563,10 +563,10 @@ public class TreeElement : MonoBehaviour {
                 if (ability == tower_controller.Bonuses.Addition &&
                     PrefManager.HasPref(PrefManager.RocketBonus, idMagazine, idBonus))
                 {
-                    int xx = PrefManager.GetIntPref(PrefManager.RocketBonus, idMagazine, idBonus);
-                    bonusCountText.text = "+" + xx;
+                    int boughtCount = PrefManager.GetIntPref(PrefManager.RocketBonus, idMagazine, idBonus);
+                    bonusCountText.text = "+" + boughtCount;
 
-                    if (bonus < xx + 1)
+                    if (bonus < boughtCount + 1)
                     {
                         isBuy = true;
                         isChoose = true;

@@ -73,9 +73,9 @@ public class WinGameMenu : MonoBehaviour
 
         // Lives fraction with bonus lives weighted 1.5. Example: 15 left of 20 start with no bonus
         // gives 0.75.
-        float resultLives = interface_controller.life / (float)(interface_controller.startLife + 1.5f * interface_controller.earnLifeByBonus);
+        float resultLives = interface_controller.life / (interface_controller.startLife + 1.5f * interface_controller.earnLifeByBonus);
         // Earned over spent money; zero spending counts as one coin spent.
-        float resultBalance = (float)interface_controller.totalMoney / (float)Mathf.Max(1, interface_controller.spendMoney);
+        float resultBalance = (float)interface_controller.totalMoney / Mathf.Max(1, interface_controller.spendMoney);
         // Score = lives^2 × balance × (4 − difficulty) × 10000; e.g. 0.75, 1.0, difficulty 1 gives
         // 16875.
         scores = (int)(Mathf.Pow(resultLives,2) * Mathf.Pow(resultBalance,1) * (4 - GameParametrs.DIFFICULT) * 10000);

@@ -71,9 +71,8 @@ public class bomb_controller : MonoBehaviour
 			{
 				continue;
 			}
-			Vector3 vector = cashTransform.position - currentMDTransform.position;
-			float sqrMagnitude = vector.sqrMagnitude;
-			if (sqrMagnitude < r2)
+			float sqrDistance = (cashTransform.position - currentMDTransform.position).sqrMagnitude;
+			if (sqrDistance < r2)
 			{
 				fire(currentMDTransform);
 			}
@@ -85,8 +84,8 @@ public class bomb_controller : MonoBehaviour
 			{
 				continue;
 			}
-			float sqrMagnitude2 = (cashTransform.position - currentMDTransform.position).sqrMagnitude;
-			if (sqrMagnitude2 < r2)
+			float sqrDistance = (cashTransform.position - currentMDTransform.position).sqrMagnitude;
+			if (sqrDistance < r2)
 			{
 				fire(currentMDTransform);
 			}

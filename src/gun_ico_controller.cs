@@ -122,9 +122,9 @@ public class gun_ico_controller : MonoBehaviour
 				if (Input.GetMouseButtonUp (0)) {
 					// Range outlines of every active tower are hidden on release whether or not a
 					// tower is placed.
-					for (int i = 0; i < (int)level_factory.towers.childCount; i++) {
-						for (int j = 0; j < (int)level_factory.towers.GetChild (i).childCount; j++) {
-							for (int t = 0; t < (int)level_factory.towers.GetChild (i).GetChild (j).childCount; t++) {
+					for (int i = 0; i < level_factory.towers.childCount; i++) {
+						for (int j = 0; j < level_factory.towers.GetChild (i).childCount; j++) {
+							for (int t = 0; t < level_factory.towers.GetChild (i).GetChild (j).childCount; t++) {
 								if (level_factory.towers.GetChild (i).GetChild (j).GetChild (t).gameObject.activeSelf) {
 									level_factory.towers.GetChild (i).GetChild (j).GetChild (t).GetComponent<tower_controller> ().visibleBound (false);
 								}
@@ -163,11 +163,11 @@ public class gun_ico_controller : MonoBehaviour
 			onEnter=false;
 
 			if (type==0) {
-				for(int i=0;i<(int)level_factory.towers.childCount;i++)
+				for(int i=0;i<level_factory.towers.childCount;i++)
 				{
-					for(int j=0;j<(int)level_factory.towers.GetChild(i).childCount;j++)
+					for(int j=0;j<level_factory.towers.GetChild(i).childCount;j++)
 					{
-						for(int t=0;t<(int)level_factory.towers.GetChild(i).GetChild(j).childCount;t++)
+						for(int t=0;t<level_factory.towers.GetChild(i).GetChild(j).childCount;t++)
 						{
 							if (level_factory.towers.GetChild (i).GetChild (j).GetChild (t).gameObject.activeSelf) {
 								level_factory.towers.GetChild (i).GetChild (j).GetChild (t).GetComponent<tower_controller> ().visibleBound (false);
@@ -186,9 +186,9 @@ public class gun_ico_controller : MonoBehaviour
 		// Inside a level collider, the trigger has already set the wrong colour, so the overlap
 		// test is skipped.
 		if (onEnter == false) {
-			for (int i = 0; i < (int)level_factory.towers.childCount; i++) {
-				for (int j = 0; j < (int)level_factory.towers.GetChild (i).childCount; j++) {
-					for (int t = 0; t < (int)level_factory.towers.GetChild (i).GetChild (j).childCount; t++) {
+			for (int i = 0; i < level_factory.towers.childCount; i++) {
+				for (int j = 0; j < level_factory.towers.GetChild (i).childCount; j++) {
+					for (int t = 0; t < level_factory.towers.GetChild (i).GetChild (j).childCount; t++) {
 						Transform objectTarget = level_factory.towers.GetChild (i).GetChild (j).GetChild (t);
 						if (objectTarget.gameObject.activeSelf) {
 							float r = rBoundTower + objectTarget.GetComponent<tower_controller> ().getBoundR ();

@@ -72,9 +72,9 @@ public class level_factory : MonoBehaviour
             // under them.
             for (int j = 0; j < subNum; j++)
             {
-                GameObject zopgameObj = new GameObject();
-                zopgameObj.name = ctr.name + "_" + i + "_" + j;
-                zopgameObj.transform.parent = subGameObject.transform;
+                GameObject subGroupGameObject = new GameObject();
+                subGroupGameObject.name = ctr.name + "_" + i + "_" + j;
+                subGroupGameObject.transform.parent = subGameObject.transform;
             }
 
             // The group is parented after its children are added, so sibling order matches i and

@@ -28,13 +28,13 @@ public class trail_make : MonoBehaviour {
 		// Integer ratio of marker spacing to step length; markers are placed every (ratio + 1)
 		// steps. E.g. ground 3, standard 1 gives one marker per 4 steps. distStandartTrail cast to
 		// int must be at least 1, otherwise this divides by zero.
-		int isRepeatNeed = (int)distGroundTrail / (int)distStandartTrail;
-		int isRepeatNeedAir = (int)distAirTrail / (int)distStandartTrail;
-		int isRepeatNeedWater = (int)distWaterTrail / (int)distStandartTrail;
+		int repeatInterval = (int)distGroundTrail / (int)distStandartTrail;
+		int repeatIntervalAir = (int)distAirTrail / (int)distStandartTrail;
+		int repeatIntervalWater = (int)distWaterTrail / (int)distStandartTrail;
 
-		int RepeatNeed = isRepeatNeed;
-		int RepeatNeedAir = isRepeatNeedAir;
-		int RepeatNeedWater = isRepeatNeedWater;
+		int repeatCount = repeatInterval;
+		int repeatCountAir = repeatIntervalAir;
+		int repeatCountWater = repeatIntervalWater;
 
 		GameObject curObject = new GameObject();
 		curObject.transform.SetParent(GameObject.Find("level/roads").transform);
@@ -80,28 +80,28 @@ public class trail_make : MonoBehaviour {
 			Quaternion lastQ = new Quaternion();
 
 			// Counters restart per road so each road begins with a marker on its first step.
-			RepeatNeed = isRepeatNeed;
-			RepeatNeedAir = isRepeatNeedAir;
-			RepeatNeedWater = isRepeatNeedWater;
+			repeatCount = repeatInterval;
+			repeatCountAir = repeatIntervalAir;
+			repeatCountWater = repeatIntervalWater;
 
 			for (int i = 0; i < road[j].Count; i++){
 
-				int nokaun = 0;
+				int steps = 0;
 				// Steps toward each waypoint until within distToNextSegment; capped at 150 steps
 				// per waypoint so a turn rate that never converges cannot loop forever.
-				while ((curPosition - road[j][i]).sqrMagnitude > distToNextSegment * distToNextSegment && nokaun < 150) 
+				while ((curPosition - road[j][i]).sqrMagnitude > distToNextSegment * distToNextSegment && steps < 150) 
 				{
 
-					nokaun ++;
+					steps ++;
 
 					GameObject trailTmp = null;
 					float angleDifTmp = 0;
 
 					if(type == 0){
-						RepeatNeed++;
+						repeatCount++;
 
-						if(RepeatNeed > isRepeatNeed){
-							RepeatNeed = 0;
+						if(repeatCount > repeatInterval){
+							repeatCount = 0;
 
 							trailTmp = Instantiate(Resources.Load("prefabs/interface/trail_road")) as GameObject;
 						}
@@ -112,24 +112,24 @@ public class trail_make : MonoBehaviour {
 					}
 	
 					if(type == 1){
-						RepeatNeedAir++;
+						repeatCountAir++;
 
-						if(RepeatNeedAir > isRepeatNeedAir) {
-							RepeatNeedAir = 0;
+						if(repeatCountAir > repeatIntervalAir) {
+							repeatCountAir = 0;
 
 							trailTmp = Instantiate(Resources.Load("prefabs/interface/trail_air")) as GameObject;
 						}
 						// Unlike the other types, the air turn limit grows with the counter, so it
 						// is zero on marker steps.
-						angleDifTmp = RepeatNeedAir * 1.7f * plane_controller.planeRotateSpeed;
+						angleDifTmp = repeatCountAir * 1.7f * plane_controller.planeRotateSpeed;
 						curPosition -= new Vector3(0, 0, 6);
 					}
 
 					if(type == 2){
-						RepeatNeedWater++;
+						repeatCountWater++;
 
-						if(RepeatNeedWater > isRepeatNeedWater) {
-							RepeatNeedWater = 0;
+						if(repeatCountWater > repeatIntervalWater) {
+							repeatCountWater = 0;
 
 							trailTmp = Instantiate(Resources.Load("prefabs/interface/trail_ship")) as GameObject;
 						}
@@ -200,10 +200,10 @@ public class trail_make : MonoBehaviour {
 
 				for (int i = 0; i < road[b][a].Count; i++){
 
-					int nokaun = 0;
-					while ((curPosition - road[b][a][i]).sqrMagnitude > distToNextSegment * distToNextSegment && nokaun < 150) 
+					int steps = 0;
+					while ((curPosition - road[b][a][i]).sqrMagnitude > distToNextSegment * distToNextSegment && steps < 150) 
 					{
-						nokaun ++;
+						steps ++;
 
 						GameObject trailTmp = null;
 						float angleDifTmp = 0;
