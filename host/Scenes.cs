@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Builds each scene's objects from the game's own classes and wires their fields and buttons as
-/// the scene would. Only the objects the scripts look up or are wired to, or that a job shows.
+/// the scene would. Only the objects the scripts look up or are wired to, or that the player sees.
 /// </summary>
 public static partial class Scenes
 {

@@ -119,18 +119,18 @@ public class road_controller : MonoBehaviour
             {
                 if (!level_loader.enemyLines[i].last && !level_loader.enemyLines[i].waitPrevious)
                 {
-                    enemies_line _el = new enemies_line();
-                    _el.set(level_loader.enemyLines[i].type, level_loader.enemyLines[i].subType, level_loader.enemyLines[i].road, level_loader.enemyLines[i].lives, level_loader.enemyLines[i].speed, level_loader.enemyLines[i].price, level_loader.enemyLines[i].timeStart - level_loader.enemyLines[0].timeStart, level_loader.enemyLines[i].timeDelta, level_loader.enemyLines[i].num, level_loader.enemyLines[i].waitPrevious, level_loader.enemyLines[i].last);
-                    level_loader.enemyLines[i] = _el;
+                    enemies_line rebasedLine = new enemies_line();
+                    rebasedLine.set(level_loader.enemyLines[i].type, level_loader.enemyLines[i].subType, level_loader.enemyLines[i].road, level_loader.enemyLines[i].lives, level_loader.enemyLines[i].speed, level_loader.enemyLines[i].price, level_loader.enemyLines[i].timeStart - level_loader.enemyLines[0].timeStart, level_loader.enemyLines[i].timeDelta, level_loader.enemyLines[i].num, level_loader.enemyLines[i].waitPrevious, level_loader.enemyLines[i].last);
+                    level_loader.enemyLines[i] = rebasedLine;
 
                 }
                 else if (i != 0)
                 {
                     if (level_loader.enemyLines[i].last)
                     {
-                        enemies_line _el = new enemies_line();
-                        _el.set(level_loader.enemyLines[i].type, level_loader.enemyLines[i].subType, level_loader.enemyLines[i].road, level_loader.enemyLines[i].lives, level_loader.enemyLines[i].speed, level_loader.enemyLines[i].price, level_loader.enemyLines[i].timeStart - level_loader.enemyLines[0].timeStart, level_loader.enemyLines[i].timeDelta, level_loader.enemyLines[i].num, level_loader.enemyLines[i].waitPrevious, level_loader.enemyLines[i].last);
-                        level_loader.enemyLines[i] = _el;
+                        enemies_line rebasedLine = new enemies_line();
+                        rebasedLine.set(level_loader.enemyLines[i].type, level_loader.enemyLines[i].subType, level_loader.enemyLines[i].road, level_loader.enemyLines[i].lives, level_loader.enemyLines[i].speed, level_loader.enemyLines[i].price, level_loader.enemyLines[i].timeStart - level_loader.enemyLines[0].timeStart, level_loader.enemyLines[i].timeDelta, level_loader.enemyLines[i].num, level_loader.enemyLines[i].waitPrevious, level_loader.enemyLines[i].last);
+                        level_loader.enemyLines[i] = rebasedLine;
                     }
 
                     break;
@@ -140,9 +140,9 @@ public class road_controller : MonoBehaviour
 
             // The first line is rebuilt last with a start of 0, because the lines above subtract
             // its original timeStart and need it unchanged until then.
-            enemies_line _el_ = new enemies_line();
-            _el_.set(level_loader.enemyLines[0].type, level_loader.enemyLines[0].subType, level_loader.enemyLines[0].road, level_loader.enemyLines[0].lives, level_loader.enemyLines[0].speed, level_loader.enemyLines[0].price, 0, level_loader.enemyLines[0].timeDelta, level_loader.enemyLines[0].num, level_loader.enemyLines[0].waitPrevious, level_loader.enemyLines[0].last);
-            level_loader.enemyLines[0] = _el_;
+            enemies_line firstLine = new enemies_line();
+            firstLine.set(level_loader.enemyLines[0].type, level_loader.enemyLines[0].subType, level_loader.enemyLines[0].road, level_loader.enemyLines[0].lives, level_loader.enemyLines[0].speed, level_loader.enemyLines[0].price, 0, level_loader.enemyLines[0].timeDelta, level_loader.enemyLines[0].num, level_loader.enemyLines[0].waitPrevious, level_loader.enemyLines[0].last);
+            level_loader.enemyLines[0] = firstLine;
         }
 
         closeActualRoads();
