@@ -134,9 +134,9 @@ public class camera_controller : MonoBehaviour
 		// Pan limits are half the level minus half the visible area, symmetric around the origin,
 		// which assumes the background is centred at zero.
 		maxXright = level.bounds.size.x / 2f - currentCamera.orthographicSize * aspectRatio;
-		maxXleft = -maxXright;
+		maxXleft = 0f - maxXright;
 		maxYright = level.bounds.size.y / 2f - currentCamera.orthographicSize;
-		maxYleft = -maxYright;
+		maxYleft = 0f - maxYright;
 		Vector3 position = cashTransform.position;
 		position.x = Mathf.Clamp(position.x, maxXleft, maxXright);
 		position.y = Mathf.Clamp(position.y, maxYleft, maxYright);
@@ -350,9 +350,9 @@ public class camera_controller : MonoBehaviour
 			currentCamera.orthographicSize = Mathf.Min(currentCamera.orthographicSize, ortoSizeMax);
 			// Limits shrink as the view grows, so they are recomputed after every zoom change.
 			maxXright = level.bounds.size.x / 2f - currentCamera.orthographicSize * aspectRatio;
-			maxXleft = -maxXright;
+			maxXleft = 0f - maxXright;
 			maxYright = level.bounds.size.y / 2f - currentCamera.orthographicSize;
-			maxYleft = -maxYright;
+			maxYleft = 0f - maxYright;
 			Vector3 position = cashTransform.position;
 			position.x = Mathf.Clamp(position.x, maxXleft, maxXright);
 			cashTransform.position = position;
