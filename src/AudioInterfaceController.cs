@@ -8,6 +8,6 @@ public class AudioInterfaceController : MonoBehaviour
 	private void Start()
 	{
 		// Keeps this object alive across scene loads so interface audio is not cut off.
-		Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 	}
 }

@@ -35,7 +35,7 @@ public class BangController : MonoBehaviour
 
     public void Init(int type)
     {
-        cashTransform = base.transform;
+        cashTransform = transform;
         // Bangs are grouped under level_factory.bangs by type; that child must exist.
         cashTransform.parent = level_factory.bangs.GetChild(type);
         animator = GetComponent<Animator>();
@@ -101,12 +101,12 @@ public class BangController : MonoBehaviour
         {
             cashTransform.localRotation = Quaternion.Euler(0f, 0f, Random.Range(minRandomRotation, maxRandomRotation));
         }
-        base.gameObject.SetActive(value: true);
+        gameObject.SetActive(true);
     }
 
     public void DeActivate()
     {
-        base.gameObject.SetActive(value: false);
+        gameObject.SetActive(false);
     }
 
     private void Update()

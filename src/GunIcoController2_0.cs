@@ -155,7 +155,7 @@ public class GunIcoController2_0 : MonoBehaviour
 	{
 		this.type = type;
 		this.subType = subType;
-		cashTransform = base.transform;
+		cashTransform = transform;
 		interfaceAnimation = GameObject.Find("Interface Camera/Canvas").GetComponent<Animator>();
 		moneyColorAnimator = GameObject.Find("Interface Camera/Canvas/Panel_up/Stats_bg/Money/Num").GetComponent<Animator>();
 		if (type == 0)
@@ -224,7 +224,7 @@ public class GunIcoController2_0 : MonoBehaviour
 		this.type = type;
 		this.subType = subType;
 		this.button_gun = button_gun;
-		cashTransform = base.transform;
+		cashTransform = transform;
 		moneyColorAnimator = GameObject.Find("Interface Camera/Canvas/Panel_up/Stats_bg/Money/Num").GetComponent<Animator>();
 		interfaceAnimation = GameObject.Find("Interface Camera/Canvas").GetComponent<Animator>();
 		if (type == 0)
@@ -345,7 +345,7 @@ public class GunIcoController2_0 : MonoBehaviour
 					radiusSr.color = wrongPosColor;
 					// Past 30 units the ghost snaps back onto the icon itself and is shown as
 					// invalid unless the current spot is free.
-					gun.parent.localPosition = default(Vector3);
+					gun.parent.localPosition = Vector3.zero;
 					// The z of -100 marks "no valid spot yet" and puts the marker far from any
 					// real pointer position, so the next distance test fails until a free spot is
 					// found.
@@ -398,7 +398,7 @@ public class GunIcoController2_0 : MonoBehaviour
 						interface_controller.setMoney(interface_controller.money - level_loader.towerParametrs[subType][0].price);
 					}
 					onEnter = false;
-					base.gameObject.SetActive(false);
+					gameObject.SetActive(false);
 				}
 			}
 			if (type == 1)
@@ -424,7 +424,7 @@ public class GunIcoController2_0 : MonoBehaviour
 						level_factory.createBomb(subType, cashTransform.position, 0f, 0f, level_loader.bombParametrs[subType].radius, level_loader.bombParametrs[subType].damage);
 						interface_controller.setMoney(interface_controller.money - level_loader.bombParametrs[subType].price);
 					}
-					base.gameObject.SetActive(false);
+					gameObject.SetActive(false);
 				}
 			}
 			if (type == 2)
@@ -453,7 +453,7 @@ public class GunIcoController2_0 : MonoBehaviour
 						button_gun.StartReload();
 						interface_controller.setMoney(interface_controller.money - level_loader.planeParametrs[subType].price);
 					}
-					base.gameObject.SetActive(false);
+					gameObject.SetActive(false);
 				}
 			}
 			// Types 0 to 2 end here, so the code below only handles type 3.
@@ -485,7 +485,7 @@ public class GunIcoController2_0 : MonoBehaviour
 					button_gun.StartReload();
 					interface_controller.setMoney(interface_controller.money - level_loader.bombHelpParametrs[subType].price);
 				}
-				base.gameObject.SetActive(false);
+				gameObject.SetActive(false);
 			}
 		}
 		else if (Input.GetMouseButtonUp(0))
@@ -511,7 +511,7 @@ public class GunIcoController2_0 : MonoBehaviour
 					}
 				}
 			}
-			base.gameObject.SetActive(false);
+			gameObject.SetActive(false);
 		}
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TMPro;
 
 /// <summary>
 /// Runs in edit mode too, so the mirroring is visible in the editor; it is applied once per enable
@@ -21,10 +22,10 @@ public class ReverseText : MonoBehaviour
 		{
 			// Flipping X on the parent mirrors the layout; each text child is flipped again below
 			// so glyphs read correctly.
-			base.GetComponent<RectTransform>().localScale = reverceVector;
-			for (int i = 0; i < base.transform.childCount; i++)
+			GetComponent<RectTransform>().localScale = reverceVector;
+			for (int i = 0; i < transform.childCount; i++)
 			{
-				TMPro.TextMeshProUGUI childText = base.transform.GetChild(i).GetComponent<TMPro.TextMeshProUGUI>();
+				TextMeshProUGUI childText = transform.GetChild(i).GetComponent<TextMeshProUGUI>();
 				if (childText != null)
 				{
 					childText.GetComponent<RectTransform>().localScale = reverceVector;
@@ -32,13 +33,13 @@ public class ReverseText : MonoBehaviour
 					// right alignment is swapped.
 					if (!childText.isRightToLeftText)
 					{
-						if (childText.alignment == TMPro.TextAlignmentOptions.Left)
+						if (childText.alignment == TextAlignmentOptions.Left)
 						{
-							childText.alignment = TMPro.TextAlignmentOptions.Right;
+							childText.alignment = TextAlignmentOptions.Right;
 						}
-						else if (childText.alignment == TMPro.TextAlignmentOptions.Right)
+						else if (childText.alignment == TextAlignmentOptions.Right)
 						{
-							childText.alignment = TMPro.TextAlignmentOptions.Left;
+							childText.alignment = TextAlignmentOptions.Left;
 						}
 					}
 				}

@@ -18,7 +18,7 @@ public class RewardIcoController : MonoBehaviour
 		// Without a stored reward count the hourly reward feature is hidden entirely.
 		if (!PrefManager.HasPref(PrefManager.NumRewards))
 		{
-			base.gameObject.SetActive(value: false);
+			gameObject.SetActive(false);
 			return;
 		}
 		countToUpdate = countToUpdate0;

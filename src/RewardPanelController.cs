@@ -24,7 +24,7 @@ public class RewardPanelController : MonoBehaviour
         rewardText.text = "+" + rewards[idReward];
         // Raises the frame rate so the panel animation plays smoothly.
         fps_Controller.Activate(1f);
-        GetComponent<Animator>().SetBool("show", value: true);
+        GetComponent<Animator>().SetBool("show", true);
         isActive = true;
     }
 
@@ -37,7 +37,7 @@ public class RewardPanelController : MonoBehaviour
             PrefManager.SetPref(PrefManager.MagazineMoney, PrefManager.GetIntPref(PrefManager.MagazineMoney) + rewards[idReward]);
             PrefManager.SetPref(PrefManager.TotalMoney, PrefManager.GetIntPref(PrefManager.TotalMoney) + rewards[idReward]);
             fps_Controller.Activate(1f);
-            GetComponent<Animator>().SetBool("show", value: false);
+            GetComponent<Animator>().SetBool("show", false);
             PrefManager.SetPref(PrefManager.NumRewards, PrefManager.GetIntPref(PrefManager.NumRewards) + 1);
             PrefManager.SetPref(PrefManager.AdviceChooseReward, 1);
             idReward = -1;

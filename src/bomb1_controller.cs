@@ -17,7 +17,7 @@ public class bomb1_controller : bomb_controller
     {
         // The explosion spawns at the first child's position with size 80, using the medium
         // through big range of bang types.
-        level_factory.createBang(base.transform.GetChild(0).position, BangController.idMidleStart, BangController.idBigStart, 80f);
-        base.gameObject.SetActive(value: false);
+        level_factory.createBang(transform.GetChild(0).position, BangController.idMidleStart, BangController.idBigStart, 80f);
+        gameObject.SetActive(false);
     }
 }

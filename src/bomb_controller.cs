@@ -29,12 +29,12 @@ public class bomb_controller : MonoBehaviour
 		// Z is fixed at -2 so the bomb draws in front of the level.
 		cashTransform.position = new Vector3(pos.x, pos.y, -2f);
 		cashTransform.rotation = Quaternion.Euler(0f, 0f, ang);
-		base.gameObject.SetActive(value: true);
+		gameObject.SetActive(true);
 	}
 
 	public virtual void init(int type)
 	{
-		cashTransform = base.transform;
+		cashTransform = transform;
 		// Bombs are grouped under a child of level_factory.bombs chosen by type; that child must
 		// exist.
 		cashTransform.parent = level_factory.bombs.GetChild(type);

@@ -96,7 +96,7 @@ public class camera_controller : MonoBehaviour
 	{
 		GameParametrs.ISPLAY = true;
 		currentCamera = Camera.main;
-		cashTransform = base.transform;
+		cashTransform = transform;
 		level = GameObject.Find("level").transform.Find("bg").GetComponent<SpriteRenderer>();
 		aspectRatio = (float)Screen.width / Screen.height;
 		// Max zoom is the largest orthographic size that stays inside the background: limited by
