@@ -11,7 +11,7 @@ public class camera_controller : MonoBehaviour
 
 	//speed of moving the camera
 	[HideInInspector]
-	private int fps;
+	private int moveSpeed;
 
 	//icons of guns on scene
 	private Transform gun_ico;
@@ -126,7 +126,7 @@ public class camera_controller : MonoBehaviour
 		aim_air_ico = GameObject.Find("aim_air_ico").transform;
 		aim_bomb_help_ico = GameObject.Find("aim_bomb_help_ico").transform;
 		// Used as the pan step per second, so camera moves are effectively immediate.
-		fps = 3600;
+		moveSpeed = 3600;
 		// Scales pinch distance to a 1280-pixel-wide reference, so zoom speed feels the same on
 		// any screen width; on 640 wide the factor is 2.
 		curWidthToNormal = 1280f / Screen.width;
@@ -342,7 +342,7 @@ public class camera_controller : MonoBehaviour
 				// At minimum size no more zoom happens, so the anchor correction is skipped.
 				if (currentCamera.orthographicSize != ortoSizeMin)
 				{
-					cashTransform.position = Vector3.MoveTowards(cashTransform.position, -currentCamera.ScreenToWorldPoint(Input.mousePosition) + cashTransform.position + zoomTo, fps * Time.deltaTime);
+					cashTransform.position = Vector3.MoveTowards(cashTransform.position, -currentCamera.ScreenToWorldPoint(Input.mousePosition) + cashTransform.position + zoomTo, moveSpeed * Time.deltaTime);
 				}
 			}
 			currentCamera.orthographicSize += curWidthToNormal * pinchShrink * speedZoom * Time.deltaTime;
@@ -394,7 +394,7 @@ public class camera_controller : MonoBehaviour
 		if (isPress && Input.GetTouch(0).phase == TouchPhase.Moved)
 		{
 			// Moves so the world point under the finger stays where the drag began.
-			cashTransform.position = Vector3.MoveTowards(cashTransform.position, -currentCamera.ScreenToWorldPoint(Input.GetTouch(0).position) + cashTransform.position + dragOrigin, fps * Time.deltaTime);
+			cashTransform.position = Vector3.MoveTowards(cashTransform.position, -currentCamera.ScreenToWorldPoint(Input.GetTouch(0).position) + cashTransform.position + dragOrigin, moveSpeed * Time.deltaTime);
 			Vector3 position = cashTransform.position;
 			position.x = Mathf.Clamp(position.x, maxXleft, maxXright);
 			cashTransform.position = position;
