@@ -261,15 +261,15 @@ public class GameBonusMenuController : MonoBehaviour
 	}
 
 
-	private void UpdatePricesAfterAutoSave(int idPrice, int num)
+	private void UpdatePricesAfterAutoSave(int idPrice, int numBuy)
 	{
-		// Reapplies one doubling per saved buy: base 50 with num 3 gives 400. The int cast
-		// overflows once 2^num times the price passes int range.
-		prices [idPrice] *= (int)Mathf.Pow (2, num);
+		// Reapplies one doubling per saved buy: base 50 with numBuy 3 gives 400. The int cast
+		// overflows once 2^numBuy times the price passes int range.
+		prices [idPrice] *= (int)Mathf.Pow (2, numBuy);
 		item [idPrice].moneyPromoText.text = prices [idPrice].ToString ();
 		item [idPrice].moneyText.text = prices [idPrice].ToString ();
 
-		if (num > 0) {
+		if (numBuy > 0) {
 			item [idPrice].transform.GetChild (0).gameObject.SetActive (true);
 			item [idPrice].transform.GetChild (1).gameObject.SetActive (false);
 		}

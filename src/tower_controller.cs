@@ -381,17 +381,17 @@ public class tower_controller : MonoBehaviour
     /// </summary>
     protected virtual void CreateInterface()
     {
-        GameObject interfaceName = (GameObject)Instantiate(Resources.Load("prefabs/interface/game/Tower Interface v2"));
-        towerInterface = interfaceName.GetComponent<TowerInterfaceController>();
-        interfaceName.transform.parent = cashTransform;
-        interfaceName.transform.localPosition = new Vector3(0, 0, interfaceName.transform.position.z);
+        GameObject interfaceGameObject = (GameObject)Instantiate(Resources.Load("prefabs/interface/game/Tower Interface v2"));
+        towerInterface = interfaceGameObject.GetComponent<TowerInterfaceController>();
+        interfaceGameObject.transform.parent = cashTransform;
+        interfaceGameObject.transform.localPosition = new Vector3(0, 0, interfaceGameObject.transform.position.z);
         float scaleTower = (1f / TOWER_SCALE_VECTOR.x);
-        interfaceName.transform.localScale = new Vector3(scaleTower, scaleTower, 1);
+        interfaceGameObject.transform.localScale = new Vector3(scaleTower, scaleTower, 1);
 
-        GameObject interfaceLevelUpSignName = (GameObject)Instantiate(Resources.Load("prefabs/interface/game/Tower Interface LevelUp Sign"));
-        towerInterfaceLevelUpSign = interfaceLevelUpSignName.GetComponent<TowerInterfaceLevelUpSign>();
+        GameObject levelUpSignGameObject = (GameObject)Instantiate(Resources.Load("prefabs/interface/game/Tower Interface LevelUp Sign"));
+        towerInterfaceLevelUpSign = levelUpSignGameObject.GetComponent<TowerInterfaceLevelUpSign>();
         towerInterfaceLevelUpSign.transform.parent = cashTransform;
-        towerInterfaceLevelUpSign.transform.localPosition = new Vector3(0, 0, interfaceLevelUpSignName.transform.position.z);
+        towerInterfaceLevelUpSign.transform.localPosition = new Vector3(0, 0, levelUpSignGameObject.transform.position.z);
         towerInterfaceLevelUpSign.transform.localScale = new Vector3(scaleTower, scaleTower, 1);
     }
 
@@ -1363,7 +1363,7 @@ public class tower_controller : MonoBehaviour
     {
         float am;
         // Level as a fraction of the top level. For example, level 2 of a 5-level type gives 0.5.
-        am = ((float)level / (float)(level_loader.towerParametrs[type].Count - 1));
+        am = ((float)level / (level_loader.towerParametrs[type].Count - 1));
         return am;
     }
     public virtual float getDamageAmount()
@@ -1393,7 +1393,7 @@ public class tower_controller : MonoBehaviour
         float am;
         if (level + 1 < level_loader.towerParametrs[type].Count)
         {
-            am = (float)(level + 1) / (float)(level_loader.towerParametrs[type].Count - 1);
+            am = (float)(level + 1) / (level_loader.towerParametrs[type].Count - 1);
         }
         else
         {
